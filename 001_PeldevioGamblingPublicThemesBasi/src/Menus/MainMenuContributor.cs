@@ -1,0 +1,74 @@
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Localization;
+using Peldevio.Gambling.Icons;
+using Peldevio.Gambling.Public.Themes.Basic.Stores;
+using Tallabex.AspNetCore.WebAssembly.Authorization.Permissions;
+using Tallabex.AspNetCore.WebAssembly.Theming.Navigation;
+using Tallabex.AspNetCore.WebAssembly.Settings;
+using System.Threading.Tasks;
+using Tallabex.AspNetCore.Components.AspNetCore.Components;
+
+namespace Peldevio.Gambling.Public.Themes.Basic.Menus;
+
+public class MainMenuContributor : IMenuContributor
+{
+    public async Task ConfigureMenuAsync(MenuConfigurationContext context)
+    {
+        // One contributor serves both menus; a menu with any other name is left untouched.
+        if (context.Menu.Name == "Main") await ConfigureMainMenuAsync(context);
+
+        if (context.Menu.Name == "User") await ConfigureUserMenuAsync(context);
+    }
+
+    private async Task ConfigureMainMenuAsync(MenuConfigurationContext context)
+    {
+        var L = context.GetLocalizer("Common");
+        var settingProvider = context.ServiceProvider.GetService<ISettingProvider>();
+        // The CDN setting is read but not used in the items below.
+        var cdnUrl = await settingProvider!.GetOrNullAsync("CdnUrl");
+
+        // Each top-level item passes the icon's SVG viewBox as the last argument, so all icons
+        // share a 37 by 36 drawing area.
+        context.Menu.AddItem(new ApplicationMenuItem("Gambling.Sports", L["Sports"], "sportsbook",
+                GamblingIcons.Sports, 1000, null, null, "0 0 37 36"))
+            .AddItem(new ApplicationMenuItem("Gambling.Casino", L["Casino"], "casino",
+                GamblingIcons.Casino, 1000, null, null, "0 0 37 36"))
+            .AddItem(new ApplicationMenuItem("Gambling.LiveCasino", L["LiveCasino"],
+                "live-casino", GamblingIcons.LiveCasino, 1000, null, null, "0 0 37 36"))
+            .AddItem(
+                new ApplicationMenuItem("Gambling.LiveGames", L["LiveGames"], "", GamblingIcons.Jackpot, 1000, null, null, "0 0 37 36")
+                    .AddItem(new ApplicationMenuItem("Gambling.TvBet", L["TvBet"], "casino/tvbet",
+                        $"<svg class=\"w-6 h-6 shrink-0\" role=\"img\"><use href=\"{IAppStore.GamingProviders["TVBet"]}\"></use></svg>".ToRenderFragment()))
+                    .AddItem(new ApplicationMenuItem("Gambling.Bingo", L["LiveGames"], "casino/livegamesio",
+                        $"<svg class=\"w-6 h-6 shrink-0\" role=\"img\"><use href=\"{IAppStore.GamingProviders["LiveGames"]}\"></use></svg>".ToRenderFragment()))
+                    .AddItem(new ApplicationMenuItem("Gambling.Luckit", L["Luckit"], "casino/luckit",
+                        $"<svg class=\"w-6 h-6 shrink-0\" role=\"img\"><use href=\"{IAppStore.GamingProviders["Luckit"]}\"></use></svg>".ToRenderFragment())))
+            .AddItem(new ApplicationMenuItem("Gambling.Promotions", L["Promotions"], "promotions", GamblingIcons.Promotion, 1000, null, null, "0 0 37 36"));
+    }
+
+    private Task ConfigureUserMenuAsync(MenuConfigurationContext context)
+    {
+        var L = context.GetLocalizer("Common");
+
+        // Every account entry requires an authenticated player, so signed-out visitors see none of
+        // them.
+        context.Menu.AddItem(new ApplicationMenuItem("Gambling.Account", L["PersonalInfo"], "profile/account",
+                "fas fa-user", 1000, null, null, "").RequireAuthenticated())
+            .AddItem(new ApplicationMenuItem("Gambling.ReferToFriend", L["ReferToFriend"], "profile/refer-friends",
+                "fa-solid fa-user-group", 1000, null, null, "").RequireAuthenticated())
+            .AddItem(new ApplicationMenuItem("Gambling.ChangePassword", L["ChangePassword"], "profile/change-password",
+                "fas fa-lock", 1000, null, null, "").RequireAuthenticated())
+            .AddItem(new ApplicationMenuItem("Gambling.GameHistory", L["GameHistory"], "profile/game-history",
+                "fa-solid fa-clock-rotate-left", 1000, null, null, "").RequireAuthenticated())
+            .AddItem(new ApplicationMenuItem("Gambling.Transactions", L["Transactions"], "profile/banking-history",
+                "fas fa-credit-card", 1000, null, null, "").RequireAuthenticated())
+            .AddItem(new ApplicationMenuItem("Gambling.Bonuses", L["MyBonuses"], "profile/bonus-history",
+                "fas fa-gift", 1000, null, null, "").RequireAuthenticated())
+            .AddItem(new ApplicationMenuItem("Gambling.Limits", L["Limits"], "profile/limits", "fas fa-coins", 1000, null, null, "")
+                {
+                    Visible = () => false
+                }.RequireAuthenticated());
+
+        return Task.CompletedTask;
+    }
+}

@@ -1,0 +1,5 @@
+namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
+
+public partial class RegisterView
+{
+}

@@ -1,0 +1,12 @@
+using Peldevio.Gambling.Cms.Pages;
+using Peldevio.Gambling.Public.Themes.Basic.Shared;
+using Tallabex.Core;
+
+namespace Peldevio.Gambling.Public.Themes.Basic.Pages;
+
+/// <summary>
+/// Help pages are content pages bound to HelpPageDto and add nothing to ContentPage.
+/// </summary>
+public abstract class BaseHelpPage : ContentPage<HelpPageDto>
+{
+}

@@ -1,0 +1,10 @@
+using Microsoft.AspNetCore.Components;
+
+namespace Peldevio.Gambling.Public.Themes.Garnotix;
+
+/// <summary>
+/// Empty component type holding the namespace for the imports file.
+/// </summary>
+public class _Imports : ComponentBase
+{
+}
