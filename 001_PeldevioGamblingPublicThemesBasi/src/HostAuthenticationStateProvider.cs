@@ -1,10 +1,10 @@
-using Tallabex.AspNetCore.Components.WebAssembly.ApplicationConfigurations;
+using Tjt.AspNetCore.Components.WebAssembly.ApplicationConfigurations;
 using Microsoft.AspNetCore.Components.Authorization;
 using System.Extensions;
 using System.Security.Claims;
-using Tallabex.AspNetCore.WebAssembly;
-using Tallabex.AspNetCore.WebAssembly.Authorization;
-using Tallabex.AspNetCore.WebAssembly.Security.Claims;
+using Tjt.AspNetCore.WebAssembly;
+using Tjt.AspNetCore.WebAssembly.Authorization;
+using Tjt.AspNetCore.WebAssembly.Security.Claims;
 
 namespace Peldevio.Gambling.Public.Themes.Basic;
 

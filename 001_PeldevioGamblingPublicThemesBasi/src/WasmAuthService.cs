@@ -3,8 +3,8 @@ using System.Threading.Tasks;
 using Flurl.Http;
 using Peldevio.Gambling.Customers.Dtos;
 using Peldevio.Gambling.Services;
-using Tallabex.AspNetCore.Components.Web.Security;
-using Tallabex.AspNetCore.WebAssembly.Http.Client;
+using Tjt.AspNetCore.Components.Web.Security;
+using Tjt.AspNetCore.WebAssembly.Http.Client;
 
 namespace Peldevio.Gambling.Public.Themes.Basic;
 

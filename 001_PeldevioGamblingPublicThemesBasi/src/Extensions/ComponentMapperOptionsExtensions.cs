@@ -2,7 +2,7 @@ using System;
 
 using Microsoft.AspNetCore.Components;
 
-using Tallabex.AspNetCore.WebAssembly.Theming.Components; using Tallabex.AspNetCore.Components; using Tallabex.Payment.Gateway.WebAssembly;
+using Tjt.AspNetCore.WebAssembly.Theming.Components; using Tjt.AspNetCore.Components; using Tjt.Payment.Gateway.WebAssembly;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Extensions;
 
@@ -37,7 +37,7 @@ public static class ComponentMapperOptionsExtensions
     /// Tries the action-specific screen first, then falls back to the one registered under the bare
     /// name.
     /// </summary>
-    public static Type GetPayment(this IComponentMapper mapper, string name, global::Tallabex.Payment.Gateway.WebAssembly.PaymentAction action)
+    public static Type GetPayment(this IComponentMapper mapper, string name, global::Tjt.Payment.Gateway.WebAssembly.PaymentAction action)
     {
         var t = mapper.GetImplementation($"{name}_{action}");
 

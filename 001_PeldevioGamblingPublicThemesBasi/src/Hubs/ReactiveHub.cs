@@ -4,10 +4,10 @@ using Flurl;
 
 using Microsoft.Extensions.Logging;
 using Peldevio.Gambling.Public.Themes.Basic.Hubs;
-using Tallabex.AspNetCore.Components;
-using Tallabex.AspNetCore.WebAssembly.Http.Client;
-using Tallabex.AspNetCore.WebAssembly.Location;
-using Tallabex.AspNetCore.WebAssembly.RealTimeNotifier;
+using Tjt.AspNetCore.Components;
+using Tjt.AspNetCore.WebAssembly.Http.Client;
+using Tjt.AspNetCore.WebAssembly.Location;
+using Tjt.AspNetCore.WebAssembly.RealTimeNotifier;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Hubs
 {

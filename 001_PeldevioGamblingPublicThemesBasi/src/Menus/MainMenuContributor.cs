@@ -2,11 +2,11 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Peldevio.Gambling.Icons;
 using Peldevio.Gambling.Public.Themes.Basic.Stores;
-using Tallabex.AspNetCore.WebAssembly.Authorization.Permissions;
-using Tallabex.AspNetCore.WebAssembly.Theming.Navigation;
-using Tallabex.AspNetCore.WebAssembly.Settings;
+using Tjt.AspNetCore.WebAssembly.Authorization.Permissions;
+using Tjt.AspNetCore.WebAssembly.Theming.Navigation;
+using Tjt.AspNetCore.WebAssembly.Settings;
 using System.Threading.Tasks;
-using Tallabex.AspNetCore.Components.AspNetCore.Components;
+using Tjt.AspNetCore.Components.AspNetCore.Components;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Menus;
 

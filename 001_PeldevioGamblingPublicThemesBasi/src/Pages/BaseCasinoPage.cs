@@ -9,9 +9,9 @@ using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gaming.Gateway;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
-using Tallabex.AspNetCore.Components;
-using Tallabex.AspNetCore.Components.Web.State;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.Components;
+using Tjt.AspNetCore.Components.Web.State;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages;
 

@@ -1,6 +1,6 @@
 using Peldevio.Gambling.Cms.Pages;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
-using Tallabex.Core;
+using Tjt.Core;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages;
 

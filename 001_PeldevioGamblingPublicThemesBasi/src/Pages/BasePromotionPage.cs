@@ -10,11 +10,11 @@ using Peldevio.Gambling.Cms.Models;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
-using Tallabex.AspNetCore.Components;
-using Tallabex.AspNetCore.Components.Web;
-using Tallabex.AspNetCore.Components.Web.State;
-using Tallabex.ExceptionHandling;
-using Tallabex.ExceptionHandling.Http;
+using Tjt.AspNetCore.Components;
+using Tjt.AspNetCore.Components.Web;
+using Tjt.AspNetCore.Components.Web.State;
+using Tjt.ExceptionHandling;
+using Tjt.ExceptionHandling.Http;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages;
 

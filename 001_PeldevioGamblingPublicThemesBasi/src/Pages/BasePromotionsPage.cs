@@ -3,8 +3,8 @@ using Microsoft.AspNetCore.Components;
 using Peldevio.Gambling.Bonuses.Dtos;
 using Peldevio.Gambling.Cms.Pages;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
-using Tallabex.AspNetCore.Components;
-using Tallabex.AspNetCore.Components.Web;
+using Tjt.AspNetCore.Components;
+using Tjt.AspNetCore.Components.Web;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages;
 

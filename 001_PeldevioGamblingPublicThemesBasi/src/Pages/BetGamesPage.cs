@@ -5,10 +5,10 @@ using Peldevio.Gambling.Cms.Pages;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.DisplayTemplates;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gaming.Gateway;
-using Tallabex.AspNetCore.Components;
-using Tallabex.AspNetCore.Components.Web;
-using Tallabex.AspNetCore.WebAssembly.JsRunner;
-using Tallabex.Common.Domain.Shared.Services;
+using Tjt.AspNetCore.Components;
+using Tjt.AspNetCore.Components.Web;
+using Tjt.AspNetCore.WebAssembly.JsRunner;
+using Tjt.Common.Domain.Shared.Services;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages;
 

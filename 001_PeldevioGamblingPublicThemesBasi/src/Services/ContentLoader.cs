@@ -9,12 +9,12 @@ using Peldevio.Gambling.Cms;
 using Peldevio.Gambling.Cms.Content;
 using Peldevio.Gambling.Cms.Models;
 using Peldevio.Gambling.Public.Themes.Basic.Stores;
-using Tallabex;
-using Tallabex.AspNetCore.Components.Forms;
-using Tallabex.AspNetCore.WebAssembly.Http.Client;
-using Tallabex.AspNetCore.WebAssembly.Location;
-using Tallabex.AspNetCore.WebAssembly.States;
-using Tallabex.ExceptionHandling;
+using Tjt;
+using Tjt.AspNetCore.Components.Forms;
+using Tjt.AspNetCore.WebAssembly.Http.Client;
+using Tjt.AspNetCore.WebAssembly.Location;
+using Tjt.AspNetCore.WebAssembly.States;
+using Tjt.ExceptionHandling;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Services;
 

@@ -7,10 +7,10 @@ using System;
 using System.Reactive.Disposables;
 using System.Threading.Tasks;
 
-using Tallabex.AspNetCore.Components;
-using Tallabex.AspNetCore.WebAssembly.Authentication;
-using Tallabex.AspNetCore.WebAssembly.RealTimeNotifier.Transport;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.Components;
+using Tjt.AspNetCore.WebAssembly.Authentication;
+using Tjt.AspNetCore.WebAssembly.RealTimeNotifier.Transport;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared;
 

@@ -12,7 +12,7 @@ using System;
 using System.Reactive.Disposables;
 using System.Threading.Tasks;
 
-using Tallabex.AspNetCore.Components;
+using Tjt.AspNetCore.Components;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared;
 

@@ -10,9 +10,9 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 
-using Tallabex.AspNetCore.Components;
-using Tallabex.AspNetCore.WebAssembly.ApplicationConfigurations;
-using Tallabex.AspNetCore.WebAssembly.Localization;
+using Tjt.AspNetCore.Components;
+using Tjt.AspNetCore.WebAssembly.ApplicationConfigurations;
+using Tjt.AspNetCore.WebAssembly.Localization;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared;
 

@@ -2,7 +2,7 @@ using Microsoft.AspNetCore.Components;
 
 using System.Threading.Tasks;
 
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared;
 

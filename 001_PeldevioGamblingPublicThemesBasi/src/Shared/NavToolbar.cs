@@ -4,9 +4,9 @@ using Microsoft.AspNetCore.Components.Rendering;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-using Tallabex.AspNetCore.WebAssembly.Authentication;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.AspNetCore.WebAssembly.Theming.Toolbars;
+using Tjt.AspNetCore.WebAssembly.Authentication;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.WebAssembly.Theming.Toolbars;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared;
 

@@ -1,9 +1,9 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
-using Tallabex.AspNetCore.Components.Web.Navigation.Urls;
-using Tallabex.AspNetCore.WebAssembly.Location;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.Components.Web.Navigation.Urls;
+using Tjt.AspNetCore.WebAssembly.Location;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared;
 

@@ -3,11 +3,11 @@ using System.Net;
 using System.Threading.Tasks;
 using Flurl.Http;
 using Microsoft.Extensions.Logging;
-using Tallabex.AspNetCore.Components.ExceptionHandling;
-using Tallabex.AspNetCore.WebAssembly.Authorization;
-using Tallabex.AspNetCore.WebAssembly.Location;
-using Tallabex.ExceptionHandling;
-using Tallabex.Pipelines;
+using Tjt.AspNetCore.Components.ExceptionHandling;
+using Tjt.AspNetCore.WebAssembly.Authorization;
+using Tjt.AspNetCore.WebAssembly.Location;
+using Tjt.ExceptionHandling;
+using Tjt.Pipelines;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Http.Handlers;
 

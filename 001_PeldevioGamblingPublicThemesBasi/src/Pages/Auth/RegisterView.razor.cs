@@ -11,10 +11,10 @@ using Peldevio.Gambling.Services;
 using Peldevio.Gambling.ValidationRules;
 using Reactive.Bindings;
 using System.Extensions;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.AspNetCore.WebAssembly.Theming.Navigation;
-using Tallabex.AspNetCore.Components.Web.Navigation.Urls;
-using Tallabex.ExceptionHandling;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.WebAssembly.Theming.Navigation;
+using Tjt.AspNetCore.Components.Web.Navigation.Urls;
+using Tjt.ExceptionHandling;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 
@@ -106,7 +106,7 @@ public class RegisterView : ModalView
 
 	protected override void BuildRenderTree(RenderTreeBuilder builder)
 	{
-		builder.OpenComponent<Tallabex.AspNetCore.WebAssembly.Theming.Components.Dialog>(0);
+		builder.OpenComponent<Tjt.AspNetCore.WebAssembly.Theming.Components.Dialog>(0);
 		builder.AddAttribute(1, "ChildContent", (RenderFragment)(dialog =>
 		{
 			dialog.OpenElement(2, "div");

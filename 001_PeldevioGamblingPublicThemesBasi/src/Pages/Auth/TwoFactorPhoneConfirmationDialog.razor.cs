@@ -7,10 +7,10 @@ using Peldevio.Gambling.Customers.Dtos;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gambling.Services;
 using Reactive.Bindings;
-using Tallabex.AspNetCore.Components.Web.Navigation.Urls;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.AspNetCore.WebAssembly.Theming.Navigation;
-using Tallabex.ExceptionHandling;
+using Tjt.AspNetCore.Components.Web.Navigation.Urls;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.WebAssembly.Theming.Navigation;
+using Tjt.ExceptionHandling;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 

@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.Components;
 using Peldevio.Gambling.Customers.Dtos;
 using Peldevio.Gambling.Dtos;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
-using Tallabex.Models;
+using Tjt.Models;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 

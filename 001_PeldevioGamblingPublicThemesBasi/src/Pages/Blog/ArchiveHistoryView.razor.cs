@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Peldevio.Gambling.Cms.Models;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
-using Tallabex.AspNetCore.Components.Web.BrowserWindowSize;
+using Tjt.AspNetCore.Components.Web.BrowserWindowSize;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Blog;
 

@@ -2,8 +2,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Logging;
 using Peldevio.Gambling.Cms.Pages;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.ExceptionHandling;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.ExceptionHandling;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Blog;
 

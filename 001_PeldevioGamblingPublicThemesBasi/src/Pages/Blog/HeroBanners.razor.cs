@@ -8,9 +8,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
-using Tallabex.AspNetCore.Components.Web.BrowserWindowSize;
-using Tallabex.AspNetCore.WebAssembly.Animation;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.Components.Web.BrowserWindowSize;
+using Tjt.AspNetCore.WebAssembly.Animation;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Blog;
 

@@ -6,7 +6,7 @@ using Peldevio.Gambling.Cms.Posts;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using System;
 using System.Threading.Tasks;
-using Tallabex.ExceptionHandling;
+using Tjt.ExceptionHandling;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Blog;
 

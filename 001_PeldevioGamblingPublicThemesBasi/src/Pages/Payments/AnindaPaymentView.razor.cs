@@ -5,10 +5,10 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Peldevio.Payment.Gateway;
-using Tallabex.AspNetCore.Components.Notifications;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.Payment.Gateway.WebAssembly;
-using Tallabex.Payment.Gateway.WebAssembly.PaymentMethods;
+using Tjt.AspNetCore.Components.Notifications;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.Payment.Gateway.WebAssembly;
+using Tjt.Payment.Gateway.WebAssembly.PaymentMethods;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;
 

@@ -3,8 +3,8 @@ using Microsoft.AspNetCore.Components;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Payment.Gateway;
 using Reactive.Bindings;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.Payment.Gateway.WebAssembly;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.Payment.Gateway.WebAssembly;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;
 

@@ -1,9 +1,9 @@
 using Flurl.Http;
 using Peldevio.Payment.Gateway;
-using Tallabex;
-using Tallabex.AspNetCore.Components.Notifications;
-using Tallabex.Payment.Gateway.WebAssembly;
-using Tallabex.Validators;
+using Tjt;
+using Tjt.AspNetCore.Components.Notifications;
+using Tjt.Payment.Gateway.WebAssembly;
+using Tjt.Validators;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;
 

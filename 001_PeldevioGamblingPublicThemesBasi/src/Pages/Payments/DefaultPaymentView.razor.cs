@@ -5,8 +5,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Peldevio.Payment.Gateway;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.Payment.Gateway.WebAssembly;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.Payment.Gateway.WebAssembly;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;
 

@@ -5,10 +5,10 @@ using Microsoft.AspNetCore.Components;
 using Peldevio.Gambling.Public.Themes.Basic.Stores;
 using Peldevio.Payment.Gateway;
 using Reactive.Bindings;
-using Tallabex.AspNetCore.Components.Notifications;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.Payment.Gateway.WebAssembly;
-using Tallabex.Validators;
+using Tjt.AspNetCore.Components.Notifications;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.Payment.Gateway.WebAssembly;
+using Tjt.Validators;
 
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;

@@ -14,9 +14,9 @@ using System.Extensions;
 using System.Reactive.Disposables;
 using System.Text.Json;
 
-using Tallabex;
-using Tallabex.AspNetCore.WebAssembly.Helpers;
-using Tallabex.AspNetCore.Components.Web.BrowserWindowSize;
+using Tjt;
+using Tjt.AspNetCore.WebAssembly.Helpers;
+using Tjt.AspNetCore.Components.Web.BrowserWindowSize;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gambling.Models;

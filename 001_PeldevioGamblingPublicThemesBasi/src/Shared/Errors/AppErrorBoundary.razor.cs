@@ -2,8 +2,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Logging;
-using Tallabex;
-using Tallabex.ExceptionHandling;
+using Tjt;
+using Tjt.ExceptionHandling;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared.Errors;
 

@@ -3,9 +3,9 @@ using Peldevio.Gambling.Cms.Regions;
 using Peldevio.Gambling.Public.Themes.Basic.Helpers;
 using Peldevio.Gambling.Public.Themes.Basic.Services;
 using Peldevio.Gambling.Public.Themes.Basic.Stores;
-using Tallabex.AspNetCore.WebAssembly.Helpers;
-using Tallabex.AspNetCore.WebAssembly.Theming;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.WebAssembly.Helpers;
+using Tjt.AspNetCore.WebAssembly.Theming;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared.Errors;
 

@@ -1,8 +1,8 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Tallabex;
-using Tallabex.AspNetCore.Components;
-using Tallabex.ExceptionHandling;
+using Tjt;
+using Tjt.AspNetCore.Components;
+using Tjt.ExceptionHandling;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared.Errors;
 

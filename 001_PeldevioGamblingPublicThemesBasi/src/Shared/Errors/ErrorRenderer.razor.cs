@@ -2,9 +2,9 @@ using Flurl;
 using Flurl.Http;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Tallabex;
-using Tallabex.AspNetCore.Components;
-using Tallabex.ExceptionHandling;
+using Tjt;
+using Tjt.AspNetCore.Components;
+using Tjt.ExceptionHandling;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Shared.Errors;
 

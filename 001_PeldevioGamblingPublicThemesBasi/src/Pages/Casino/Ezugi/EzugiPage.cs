@@ -16,7 +16,7 @@ using Peldevio.Gambling.Public.Themes.Basic.Pages.DisplayTemplates;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gambling.Cms.Models;
 using Peldevio.Gaming.Gateway;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
 
 #endregion
 

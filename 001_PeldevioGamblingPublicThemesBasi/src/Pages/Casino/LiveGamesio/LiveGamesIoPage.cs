@@ -7,7 +7,7 @@ using Peldevio.Gambling.Cms.Models;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.DisplayTemplates;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gaming.Gateway;
-using Tallabex.ExceptionHandling;
+using Tjt.ExceptionHandling;
 using Peldevio.Gambling.Cms.Pages;
 
 #endregion

@@ -6,8 +6,8 @@ using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
 using Microsoft.JSInterop;
 using System.Globalization;
 using System.Threading.Tasks;
-using Tallabex;
-using Tallabex.AspNetCore.Components.Web.JSInterop;
+using Tjt;
+using Tjt.AspNetCore.Components.Web.JSInterop;
 
 #endregion
 

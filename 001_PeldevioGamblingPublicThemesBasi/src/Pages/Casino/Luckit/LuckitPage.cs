@@ -6,7 +6,7 @@ using Flurl.Http;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using Peldevio.Gaming.Gateway;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
 using Peldevio.Gambling.Cms.Models;
 using Peldevio.Gambling.Cms.Pages;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
@@ -34,14 +34,14 @@ public class LuckitPage : BasePage, IAsyncDisposable
         }
         else
         {
-            __builder.OpenComponent<Tallabex.AspNetCore.WebAssembly.Theming.Components.Overlay>(4);
+            __builder.OpenComponent<Tjt.AspNetCore.WebAssembly.Theming.Components.Overlay>(4);
             __builder.AddAttribute(5, "Visible", true);
             __builder.AddAttribute(6, "Absolute", true);
             __builder.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 =>
             {
                 __builder2.OpenElement(8, "div");
                 __builder2.AddAttribute(9, "class", "flex flex-col gap-4 items-center justify-center w-full h-full text-text-primary");
-                __builder2.OpenComponent<Tallabex.AspNetCore.WebAssembly.Theming.Components.Flow>(10);
+                __builder2.OpenComponent<Tjt.AspNetCore.WebAssembly.Theming.Components.Flow>(10);
                 __builder2.AddAttribute(11, "Color", "primary");
                 __builder2.AddAttribute(12, "Size", "40px");
                 __builder2.AddAttribute(13, "Center", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));

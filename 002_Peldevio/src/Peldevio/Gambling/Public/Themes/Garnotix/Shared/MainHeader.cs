@@ -2,7 +2,7 @@ using System.Reactive.Linq;
 using Microsoft.Extensions.Localization;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using OneOf;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
 using System.Security.Claims;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -16,9 +16,9 @@ using Peldevio.Gambling.Icons;
 using Peldevio.Gambling.Models;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.Modals;
 using Peldevio.Gambling.Services;
-using Tallabex.AspNetCore.Components.Web.BrowserWindowSize;
-using Tallabex.AspNetCore.WebAssembly.Theming;
-using Tallabex.Payment.Gateway.WebAssembly;
+using Tjt.AspNetCore.Components.Web.BrowserWindowSize;
+using Tjt.AspNetCore.WebAssembly.Theming;
+using Tjt.Payment.Gateway.WebAssembly;
 
 namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared;
 

@@ -8,12 +8,12 @@ using Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.Modals;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gambling.Services;
-using Tallabex.AspNetCore.Components.Web;
-using Tallabex.AspNetCore.Components.Web.BrowserWindowSize;
-using Tallabex.AspNetCore.WebAssembly.Theming.Animation;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.AspNetCore.WebAssembly.Theming.Navigation;
-using Tallabex.Payment.Gateway.WebAssembly;
+using Tjt.AspNetCore.Components.Web;
+using Tjt.AspNetCore.Components.Web.BrowserWindowSize;
+using Tjt.AspNetCore.WebAssembly.Theming.Animation;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.AspNetCore.WebAssembly.Theming.Navigation;
+using Tjt.Payment.Gateway.WebAssembly;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared;

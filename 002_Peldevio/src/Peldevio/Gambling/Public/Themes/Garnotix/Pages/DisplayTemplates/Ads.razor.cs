@@ -6,8 +6,8 @@ using Peldevio.Gambling.Cms.Regions;
 using Peldevio.Gambling.Domain.Shared.Constants.Identity;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Reactive.Bindings;
-using Tallabex.AspNetCore.Components.Web.BrowserWindowSize;
-using Tallabex.AspNetCore.WebAssembly.Animation;
+using Tjt.AspNetCore.Components.Web.BrowserWindowSize;
+using Tjt.AspNetCore.WebAssembly.Animation;
 
 namespace Peldevio.Gambling.Public.Themes.Garnotix.Pages.DisplayTemplates;
 

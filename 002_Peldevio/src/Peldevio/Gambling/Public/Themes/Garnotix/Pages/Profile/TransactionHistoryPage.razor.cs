@@ -7,8 +7,8 @@ using Peldevio.Gambling.Transactions.Dtos;
 using System;
 using System.Collections.Generic;
 using System.Extensions;
-using Tallabex.AspNetCore.WebAssembly.Theming.Components;
-using Tallabex.Models;
+using Tjt.AspNetCore.WebAssembly.Theming.Components;
+using Tjt.Models;
 
 [Route("/profile/banking-history")]
 public class TransactionHistoryPage : BaseTransactionHistoryPage
@@ -39,10 +39,10 @@ public class TransactionHistoryPage : BaseTransactionHistoryPage
         __builder.CloseElement();
 
         __builder.AddMarkupContent(10, "\r\n\r\n    ");
-        __builder.OpenComponent<Tallabex.AspNetCore.WebAssembly.Theming.Components.PageAlert>(11);
+        __builder.OpenComponent<Tjt.AspNetCore.WebAssembly.Theming.Components.PageAlert>(11);
         __builder.CloseComponent();
         __builder.AddMarkupContent(12, "\r\n\r\n    ");
-        __builder.OpenComponent<Tallabex.AspNetCore.WebAssembly.Theming.Components.LoadingIndicator>(13);
+        __builder.OpenComponent<Tjt.AspNetCore.WebAssembly.Theming.Components.LoadingIndicator>(13);
         __builder.AddAttribute(14, "FadeIn", true);
         // Initializing is true only while History is null. Visible follows IsLoading each time the
         // page renders.

@@ -39,7 +39,7 @@
     global using Peldevio.Gambling.Client.Cms.Primitives.BackOffice;
     global using Tjt.AspNetCore.WebAssembly.Theming.Routing;
     global using Peldevio.Gambling.Public.Themes.Basic.Layouts;
-    global using Peldevio.Gambling.Gateway;
+    global using Peldevio.Gaming.Gateway;
     global using Tjt.Extensions.ReactiveMarbles.Bindings;
     global using Tjt.Modularity;
     global using Tjt.Localization;

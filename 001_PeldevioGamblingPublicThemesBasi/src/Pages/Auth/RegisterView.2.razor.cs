@@ -1,5 +1,0 @@
-namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
-
-public partial class RegisterView
-{
-}
