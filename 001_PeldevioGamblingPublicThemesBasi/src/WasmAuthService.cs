@@ -33,7 +33,7 @@ public class WasmAuthService : IAuthService
     {
         var resultDto = await Proxy.Request("api/auth/login")
             .SetQueryParam("returnUrl", returnUrl)
-            .PostJsonAsync(loginDto, cancellationToken)
+            .PostJsonAsync(loginDto, cancellationToken: cancellationToken)
             .ReceiveJson<LoginStateResultDto>();
 
         // Only a returned token changes sign-in state; a result without one, for example one
@@ -48,7 +48,7 @@ public class WasmAuthService : IAuthService
     {
         var resultDto = await Proxy.Request("api/auth/verify-phone")
             .SetQueryParam("returnUrl", returnUrl)
-            .PostJsonAsync(loginDto, cancellationToken)
+            .PostJsonAsync(loginDto, cancellationToken: cancellationToken)
             .ReceiveJson<LoginStateResultDto>();
 
         if (!resultDto.AccessToken.IIsNullOrEmpty())
@@ -61,7 +61,7 @@ public class WasmAuthService : IAuthService
     {
         var resultDto = await Proxy.Request("api/auth/register")
             .SetQueryParam("returnUrl", returnUrl)
-            .PostJsonAsync(registerRequest, cancellationToken)
+            .PostJsonAsync(registerRequest, cancellationToken: cancellationToken)
             .ReceiveJson<LoginStateResultDto>();
 
         if (!string.IsNullOrEmpty(resultDto.AccessToken))
@@ -74,7 +74,7 @@ public class WasmAuthService : IAuthService
     {
         var resultDto = await Proxy.Request("api/auth/full-register")
             .SetQueryParam("returnUrl", returnUrl)
-            .PostJsonAsync(registerRequest, cancellationToken)
+            .PostJsonAsync(registerRequest, cancellationToken: cancellationToken)
             .ReceiveJson<LoginStateResultDto>();
 
         if (!string.IsNullOrEmpty(resultDto.AccessToken))

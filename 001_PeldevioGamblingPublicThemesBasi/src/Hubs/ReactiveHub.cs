@@ -32,7 +32,7 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Hubs
             _accessTokenProvider = accessTokenProvider;
             // A relative hub address in configuration is allowed and resolved against the current
             // page location.
-            Url hubUrl = new Url(serverUrlProvider.GetConfiguration("Hubs").BaseUrl, false);
+            Url hubUrl = new Url(serverUrlProvider.GetConfiguration("Hubs").BaseUrl);
             if (hubUrl.IsRelative)
             {
                 hubUrl = navigation.ToAbsoluteUri(hubUrl);

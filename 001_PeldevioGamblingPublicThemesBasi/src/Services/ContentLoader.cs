@@ -24,13 +24,14 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Services;
 /// </summary>
 public sealed class ContentLoader : IContentLoader
 {
-	public ContentLoader(IStateService stateService, INavigationState navigation, IHttpClientProxy http, IAppStore appStore, ILogger<ContentLoader> logger)
+	public ContentLoader(IStateService stateService, INavigationState navigation, IHttpClientProxy http, IAppStore appStore, ILogger<ContentLoader> logger, IOptions<ContentTypeBuilderDto> options)
 	{
 		this.StateService = stateService;
 		this.Navigation = navigation;
 		this.Http = http;
 		this.AppStore = appStore;
 		this.Logger = logger;
+		this.Options = options;
 	}
 
 	private IStateService StateService { get; }

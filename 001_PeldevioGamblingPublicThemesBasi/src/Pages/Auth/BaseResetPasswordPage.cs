@@ -47,7 +47,7 @@ public class BaseResetPasswordPage : BasePage
         try
         {
             await Http.Request("api/auth/reset-password")
-                .PostJsonAsync(ResetPasswordInput, cancellationToken)
+                .PostJsonAsync(ResetPasswordInput, cancellationToken: cancellationToken)
                 .ReceiveJson<OperationResult<bool>>();
 
 

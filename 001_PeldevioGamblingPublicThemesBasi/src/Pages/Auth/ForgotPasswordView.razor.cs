@@ -34,7 +34,7 @@ public partial class ForgotPasswordView : ModalView
         try
         {
             await Http.Request("api/auth/send-password-reset-link")
-                .PostJsonAsync(ForgotPasswordInput, cancellationToken)
+                .PostJsonAsync(ForgotPasswordInput, cancellationToken: cancellationToken)
                 .ReceiveJson<OperationResult<bool>>();
 
             // This notice stays for five seconds.

@@ -24,7 +24,7 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Blog
 		[Parameter] public PageToolbar Toolbar { get; set; }
 
 		private List<RenderFragment> ToolbarItemRenders { get; set; }
-		public IPageToolbarManager PageToolbarManager { get; set; }
+		[Inject] public IPageToolbarManager PageToolbarManager { get; set; }
 
 		[Parameter] public bool BreadcrumbShowHome { get; set; } = true;
 		[Parameter] public bool BreadcrumbShowCurrent { get; set; } = true;

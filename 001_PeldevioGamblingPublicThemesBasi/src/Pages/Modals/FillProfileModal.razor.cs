@@ -47,7 +47,7 @@ public partial class FillProfileModal : ModalView
         // The loaded profile also carries Countries, which the address step enumerates.
         ProfileInput = await Http
             .Request("customers/get-profile", "Api")
-            .GetJsonAsync<ProfileDto>(token: TokenSource.Token);
+            .GetJsonAsync<ProfileDto>(cancellationToken: TokenSource.Token);
     }
 
     private void ChangeStep(string step)

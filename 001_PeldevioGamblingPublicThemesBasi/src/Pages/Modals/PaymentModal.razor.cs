@@ -33,7 +33,7 @@ public class PaymentModal : ModalView
     protected string CdnUrl;
     [Parameter] public PaymentAction Action { get; set; }
 
-    private PaymentMethod SelectedPayment { get; set; }
+    private PaymentGatewayMethod SelectedPayment { get; set; }
     private System.Type SelectedPaymentView { get; set; }
 
     protected override async Task OnInitAsync()

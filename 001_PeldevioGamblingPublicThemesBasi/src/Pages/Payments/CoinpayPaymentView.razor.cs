@@ -7,7 +7,7 @@ using Tjt.Validators;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;
 
-public class CoinpayPaymentView : BasePaymentView<Coinpay>
+public partial class CoinpayPaymentView : BasePaymentView<Coinpay>
 {
     private CoinpayValidator? _validator;
 

@@ -9,7 +9,7 @@ using Tjt.Payment.Gateway.WebAssembly;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;
 
-public class IdentityPaymentView : BasePaymentView<IdentityPaymentInput>
+public partial class IdentityPaymentView : BasePaymentView<IdentityPaymentInput>
 {
     IdentityPaymentInputValidator _validator = null!;
 

@@ -115,7 +115,7 @@ public class EzugiPage : BasePage, IAsyncDisposable
 
                     // The data must be a JSON object with a string "msg". Anything else throws and
                     // is logged below, and the listener stays attached.
-                    var msg = JsonNode.Parse(value.ToString()).AsObject().GetValue<string>("msg");
+                    var msg = JsonNode.Parse(value.ToString())!["msg"]!.GetValue<string>();
                     if (msg == "close_game")
                     {
                         // Inside a dialog, the dialog is cancelled. On a standalone page, it

@@ -26,7 +26,7 @@ public partial class LiveCasinoPageDev : BaseCasinoPage
     protected override async Task OnInitAsync()
     {
         // The page content is loaded before base initialization runs.
-        Page = await PageLoader.LoadPageAsync<StandardPageDto>("live-casino", token: TokenSource.Token);
+        Page = await PageLoader.LoadPageAsync<StandardPageDto>("live-casino", cancellationToken: TokenSource.Token);
         await base.OnInitAsync();
     }
 
