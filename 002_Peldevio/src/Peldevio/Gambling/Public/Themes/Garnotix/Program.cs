@@ -17,6 +17,8 @@ public class Program
     public static async Task Main(string[] args)
     {
         var builder = WebAssemblyHostBuilder.CreateDefault(args);
+        builder.RootComponents.Add<App>("#app");
+        builder.RootComponents.Add<HeadOutlet>("head::after");
 
         builder.Services.AddOptions();
         builder.Services.AddSingleton<IConfiguration>(builder.Configuration);

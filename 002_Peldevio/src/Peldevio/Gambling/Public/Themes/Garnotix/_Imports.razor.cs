@@ -12,8 +12,6 @@
     global using Peldevio.Gambling.Localization.Public;
     global using Peldevio.Gambling.Public.Client.Localization;
     global using Peldevio.Gambling.Public.Themes.Basic.Shared;
-    global using Peldevio.Gambling.Public.Themes.Basic.Settings;
-    global using Peldevio.Gambling.Public.Themes.Basic.Utilities;
     global using Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
     global using Peldevio.Gambling.Common.Client.Models;
     global using Blazor.Analytics;
@@ -32,13 +30,11 @@
     global using Microsoft.AspNetCore.Components.Web.Virtualization;
     global using ReactiveMarbles.Bindings;
     global using Tjt.Core.Extensions;
-    global using Peldevio.Gambling.Public.Themes.Basic.Formatting;
     global using Tjt.AspNetCore.WebAssembly.States;
     global using Peldevio.Gambling.Casino.Public.ApiClients;
     global using Tjt.AspNetCore.Components.WebAssembly;
     global using Peldevio.Gambling.Client.Cms.Primitives.BackOffice;
     global using Tjt.AspNetCore.WebAssembly.Theming.Routing;
-    global using Peldevio.Gambling.Public.Themes.Basic.Layouts;
     global using Peldevio.Gaming.Gateway;
     global using Tjt.Extensions.ReactiveMarbles.Bindings;
     global using Tjt.Modularity;

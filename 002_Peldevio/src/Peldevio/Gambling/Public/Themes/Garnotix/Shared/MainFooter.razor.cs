@@ -5,7 +5,6 @@ using Tjt.AspNetCore.WebAssembly.Theming.Navigation;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.Options;
-using Peldevio.Gambling.Public.Themes.Basic.Options;
 using Peldevio.Gambling.Icons;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;

@@ -8,7 +8,6 @@ using Peldevio.Gambling.Customers.Validators;
 using Peldevio.Gambling.Limits.Dtos;
 using Peldevio.Gambling.Models;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
-using Peldevio.Gambling.Public.Themes.Garnotix.Pages.Components;
 using Tjt.AspNetCore.WebAssembly.Http;
 using Tjt.AspNetCore.WebAssembly.Http.Client;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
