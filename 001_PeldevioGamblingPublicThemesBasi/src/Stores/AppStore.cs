@@ -9,7 +9,6 @@ using Microsoft.Extensions.Logging;
 
 using Peldevio.Gambling.Cms.Models;
 using Peldevio.Gambling.Cms.Sites;
-using Peldevio.Gambling.Configuration;
 using Peldevio.Gambling.Models;
 using Peldevio.Gaming.Gateway;
 

@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Peldevio.Gambling.Customers.Dtos;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gambling.Services;
-using Peldevio.Gambling.ValidationRules;
 using Reactive.Bindings;
 using System.Extensions;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;

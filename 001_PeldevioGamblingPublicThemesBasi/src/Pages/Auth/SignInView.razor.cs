@@ -1,5 +1,4 @@
 using Peldevio.Gambling.Customers.Dtos;
-using Peldevio.Gambling.Localization;
 using Peldevio.Gambling.Services;
 using Reactive.Bindings;
 using Tjt.AspNetCore.Components.Web.Navigation.Urls;

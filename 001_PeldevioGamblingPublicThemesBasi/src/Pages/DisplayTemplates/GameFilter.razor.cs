@@ -5,7 +5,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
-using Peldevio.Gambling.Gaming.Dtos;
 using Reactive.Bindings;
 using Tjt.AspNetCore.Components;
 

@@ -20,6 +20,7 @@ using Tjt.AspNetCore.Components.Web.BrowserWindowSize;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gambling.Models;
+using Peldevio.Gaming.Gateway;
 using Microsoft.Extensions.Localization;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Sportsbook;

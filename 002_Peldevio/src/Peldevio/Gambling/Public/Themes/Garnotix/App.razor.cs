@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.WebAssembly.Services;
 using Microsoft.Extensions.Options;
-using Peldevio.Gambling.Localization.Public;
 using Peldevio.Gambling.Public.Themes.Basic.Stores;
 using OneOf;
 using Reactive.Bindings.Extensions;

@@ -139,7 +139,7 @@ public class Casino : BaseCasinoPage
 			builder.AddAttribute(54, "class", "play-real-btn mb-1 md:mb-md-2");
 			builder.OpenComponent<CircleIcon>(55);
 			builder.AddAttribute(56, "Icon", "fas fa-play");
-			builder.AddAttribute(57, "Size", GamingIconSize.ExtraLarge);
+			builder.AddAttribute(57, "Size", GamingIconSize.XL);
 			builder.CloseComponent();
 			builder.CloseElement();
 

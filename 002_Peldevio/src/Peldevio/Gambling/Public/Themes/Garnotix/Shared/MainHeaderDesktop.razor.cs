@@ -323,7 +323,7 @@ public sealed class MainHeaderDesktop : BaseTemplateView
         __builder.AddAttribute(82, "class", "flex items-center justify-center gap-x-2 ");
         __builder.OpenComponent<CircleIcon>(84);
         __builder.AddAttribute(85, "Icon", "fas fa-user");
-        __builder.AddAttribute(86, "Size", TypeCheck<GamingIconSize>(GamingIconSize.Huge));
+        __builder.AddAttribute(86, "Size", TypeCheck<GamingIconSize>(GamingIconSize.Xxl));
         __builder.CloseComponent();
 
         __builder.OpenElement(88, "h5");

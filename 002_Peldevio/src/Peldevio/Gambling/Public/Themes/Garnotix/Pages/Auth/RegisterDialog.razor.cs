@@ -2,8 +2,6 @@ using Flurl.Http;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Logging;
 using Peldevio.Gambling.Bonuses.Dtos;
-using Peldevio.Gambling.Common.Notification;
-using Peldevio.Gambling.Customers.Services;
 using Peldevio.Gambling.Customers.Validators;
 using Peldevio.Gambling.Limits.Dtos;
 using Peldevio.Gambling.Models;

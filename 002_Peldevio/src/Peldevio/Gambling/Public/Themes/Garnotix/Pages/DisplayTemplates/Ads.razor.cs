@@ -3,7 +3,6 @@ using System.Reactive.Linq;
 using Microsoft.AspNetCore.Components;
 using Peldevio.Gambling.Cms.Fields;
 using Peldevio.Gambling.Cms.Regions;
-using Peldevio.Gambling.Domain.Shared.Constants.Identity;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Reactive.Bindings;
 using Tjt.AspNetCore.Components.Web.BrowserWindowSize;

@@ -49,7 +49,7 @@ public class GameHistoryPage : BaseGameHistoryPage
                 value = currentMenu.Icon.AsT0;
             }
             __builder3.AddAttribute(sequence, attributeName, (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(value));
-            __builder.AddAttribute(6, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<GamingIconSize>(GamingIconSize.XLarge));
+            __builder.AddAttribute(6, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<GamingIconSize>(GamingIconSize.XL));
             __builder.CloseComponent();
             __builder.OpenElement(7, "h4");
             __builder.AddAttribute(8, "class", "text-center my-6");

@@ -1,0 +1,25 @@
+// Stand-in for the in-house framework (Tjt): the text an error is shown with.
+using Flurl.Http;
+using Tjt.AspNetCore.WebAssembly.Http;
+
+namespace Tjt.ExceptionHandling;
+
+/// <summary>
+/// Message and details of an error: a refused server call gives the server's message (details: its validation
+/// messages), a user-friendly error its own message, anything else a generic text.
+/// </summary>
+public class ExceptionToErrorInfoConverter
+{
+    public const string GenericMessage = "An internal error occurred during your request!";
+
+    public (string Message, string Details) Convert(Exception exception) => exception switch
+    {
+        RemoteCallException { Error: { } error } => (error.Message ?? GenericMessage,
+            string.Join(Environment.NewLine, (error.ValidationErrors ?? []).Select(v => v.Message).Prepend(error.Details).Where(m => !string.IsNullOrEmpty(m)))),
+        UserFriendlyException => (exception.Message, string.Empty),
+        NotFoundException or AuthorizationException => (exception.Message, string.Empty),
+        FlurlHttpException { InnerException: NotFoundException or AuthorizationException } http => Convert(http.InnerException!),
+        FlurlHttpException http => (GenericMessage, http.StatusCode is { } status ? $"The server answered {status}." : "The server could not be reached."),
+        _ => (GenericMessage, exception.Message),
+    };
+}
