@@ -30,7 +30,7 @@ public record ProfileDto
 
     public string Address { get; set; } = string.Empty;
 
-    /// <summary>Days of self-exclusion; 0 when none.</summary>
+    /// <summary>Months of self-exclusion; 0 when none.</summary>
     public int ExclusionPeriod { get; set; }
 
     /// <summary>The countries to choose from; sent only by the server.</summary>
