@@ -19,6 +19,11 @@ public sealed partial class ReferToFriend : BaseReferToFriendPage
     /// </summary>
     private AboutPageDto? Page { get; set; }
 
+    /// <summary>
+    /// The notice for a player who has not deposited yet; the text may hold markup.
+    /// </summary>
+    private string HasNotDepositedTranslation => L["HasNotDeposited"];
+
     public async Task CopyLink()
     {
         try
