@@ -10,7 +10,6 @@ using Peldevio.Gaming.Gateway;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using Tjt.AspNetCore.Components;
-using Tjt.AspNetCore.Components.Web.State;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages;

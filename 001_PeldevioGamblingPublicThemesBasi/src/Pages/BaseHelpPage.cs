@@ -1,6 +1,5 @@
 using Peldevio.Gambling.Cms.Pages;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
-using Tjt.Core;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages;
 

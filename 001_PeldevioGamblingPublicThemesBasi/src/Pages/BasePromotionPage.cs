@@ -11,10 +11,9 @@ using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using Tjt.AspNetCore.Components;
+using Tjt.AspNetCore.Components.Web.Http;
 using Tjt.AspNetCore.Components.Web;
-using Tjt.AspNetCore.Components.Web.State;
 using Tjt.ExceptionHandling;
-using Tjt.ExceptionHandling.Http;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages;
 

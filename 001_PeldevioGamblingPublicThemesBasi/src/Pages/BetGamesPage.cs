@@ -7,8 +7,6 @@ using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gaming.Gateway;
 using Tjt.AspNetCore.Components;
 using Tjt.AspNetCore.Components.Web;
-using Tjt.AspNetCore.WebAssembly.JsRunner;
-using Tjt.Common.Domain.Shared.Services;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages;
 

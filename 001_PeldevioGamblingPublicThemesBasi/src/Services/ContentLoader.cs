@@ -10,7 +10,6 @@ using Peldevio.Gambling.Cms.Content;
 using Peldevio.Gambling.Cms.Models;
 using Peldevio.Gambling.Public.Themes.Basic.Stores;
 using Tjt;
-using Tjt.AspNetCore.Components.Forms;
 using Tjt.AspNetCore.WebAssembly.Http.Client;
 using Tjt.AspNetCore.WebAssembly.Location;
 using Tjt.AspNetCore.WebAssembly.States;

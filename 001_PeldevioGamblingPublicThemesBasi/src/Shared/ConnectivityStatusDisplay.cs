@@ -8,7 +8,6 @@ using System.Reactive.Disposables;
 using System.Threading.Tasks;
 
 using Tjt.AspNetCore.Components;
-using Tjt.AspNetCore.WebAssembly.Authentication;
 using Tjt.AspNetCore.WebAssembly.RealTimeNotifier.Transport;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
 

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-using Tjt.AspNetCore.WebAssembly.Authentication;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
 using Tjt.AspNetCore.WebAssembly.Theming.Toolbars;
 

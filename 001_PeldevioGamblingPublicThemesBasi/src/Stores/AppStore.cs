@@ -21,7 +21,6 @@ using Tjt.AspNetCore.WebAssembly.Http.Client;
 using Tjt.AspNetCore.WebAssembly.Location;
 using Tjt.AspNetCore.WebAssembly.States;
 using Tjt.Caching;
-using Tjt.Security;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Stores
 {

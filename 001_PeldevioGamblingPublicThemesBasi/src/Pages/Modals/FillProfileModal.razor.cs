@@ -8,7 +8,6 @@ using Reactive.Bindings;
 using System.Net.Http;
 using Tjt;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
-using Tjt.Validators;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Modals;
 

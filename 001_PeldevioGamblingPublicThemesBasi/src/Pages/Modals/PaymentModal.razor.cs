@@ -15,7 +15,6 @@ using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Payment.Gateway;
 using Tjt.AspNetCore.Components;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
-using Tjt.Core;
 using Tjt.Payment.Gateway.WebAssembly;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Modals;

@@ -8,7 +8,6 @@ using Peldevio.Payment.Gateway;
 using Tjt.AspNetCore.Components.Notifications;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
 using Tjt.Payment.Gateway.WebAssembly;
-using Tjt.Payment.Gateway.WebAssembly.PaymentMethods;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;
 

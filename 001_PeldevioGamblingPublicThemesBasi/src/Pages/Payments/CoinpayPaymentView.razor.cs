@@ -3,7 +3,6 @@ using Peldevio.Payment.Gateway;
 using Tjt;
 using Tjt.AspNetCore.Components.Notifications;
 using Tjt.Payment.Gateway.WebAssembly;
-using Tjt.Validators;
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;
 

@@ -8,7 +8,6 @@ using Reactive.Bindings;
 using Tjt.AspNetCore.Components.Notifications;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
 using Tjt.Payment.Gateway.WebAssembly;
-using Tjt.Validators;
 
 
 namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Payments;

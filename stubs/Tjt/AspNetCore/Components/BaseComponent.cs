@@ -69,7 +69,7 @@ public abstract class BaseComponent : ComponentBase, IDisposableOwner, IDisposab
     {
         if (await ReportAsync(exception))
         {
-            AlertManager.Alerts.Error(new ExceptionToErrorInfoConverter().Convert(exception).Message);
+            AlertManager.Alerts.Error(new ExceptionToErrorInfoConverter().GetText(exception));
         }
     }
 

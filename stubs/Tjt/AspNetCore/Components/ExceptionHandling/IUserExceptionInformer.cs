@@ -17,5 +17,5 @@ public class UserExceptionInformer : IUserExceptionInformer
 
     public UserExceptionInformer(INotificationService notificationService) => _notificationService = notificationService;
 
-    public Task InformAsync(Exception exception) => _notificationService.Error(new ExceptionToErrorInfoConverter().Convert(exception).Message);
+    public Task InformAsync(Exception exception) => _notificationService.Error(new ExceptionToErrorInfoConverter().GetText(exception));
 }

@@ -64,9 +64,9 @@ public abstract class BaseDomComponent : BaseComponent
         }
     }
 
-    protected BooleanNotifier IsLoading { get; } = new(false);
+    public BooleanNotifier IsLoading { get; } = new(false);
 
-    protected BooleanNotifier IsProcessing { get; } = new(false);
+    public BooleanNotifier IsProcessing { get; } = new(false);
 
     /// <summary>True once the component has rendered the first time.</summary>
     protected bool Rendered { get; private set; }

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Peldevio.Gambling.Public.Themes.Basic;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 using Peldevio.Gambling.Public.Themes.Garnotix.Pages.Auth;
-using System.Reflection;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
 using Tjt.AspNetCore.WebAssembly.Theming.Routing;
 using Tjt.Modularity;

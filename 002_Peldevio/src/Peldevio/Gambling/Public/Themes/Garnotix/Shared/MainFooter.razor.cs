@@ -8,7 +8,6 @@ using Microsoft.Extensions.Options;
 using Peldevio.Gambling.Icons;
 using Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
-using Tjt.Core;
 
 namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared;
 

@@ -10,7 +10,6 @@ using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gambling.Services;
 using Tjt.AspNetCore.Components.Web;
 using Tjt.AspNetCore.Components.Web.BrowserWindowSize;
-using Tjt.AspNetCore.WebAssembly.Theming.Animation;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
 using Tjt.AspNetCore.WebAssembly.Theming.Navigation;
 using Tjt.Payment.Gateway.WebAssembly;

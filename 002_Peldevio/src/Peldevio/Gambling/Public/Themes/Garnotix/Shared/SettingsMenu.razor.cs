@@ -9,7 +9,6 @@ using Peldevio.Gambling.Cms.Models;
 using Peldevio.Gambling.Public.Themes.Basic.Helpers;
 using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Peldevio.Gambling.Public.Themes.Basic.Stores;
-using System.ReactiveExtensions;
 using Tjt.AspNetCore.Components;
 using Tjt.AspNetCore.WebAssembly.Theming;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;

@@ -9,7 +9,6 @@ using Peldevio.Gambling.Public.Themes.Basic.Pages.Auth;
 using Tjt.AspNetCore.WebAssembly.Http;
 using Tjt.AspNetCore.WebAssembly.Http.Client;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
-using Tjt.AspNetCore.WebAssembly.Theming.Services;
 
 namespace Peldevio.Gambling.Public.Themes.Garnotix.Pages.Auth;
 

@@ -17,7 +17,6 @@ using Peldevio.Gambling.Public.Themes.Basic.Shared;
 using Reactive.Bindings;
 using ReactiveProperty.Blazor;
 using Tjt;
-using Tjt.AspNetCore.Authentication.Shared;
 using Tjt.AspNetCore.Components.Web;
 using Tjt.AspNetCore.WebAssembly;
 using Tjt.AspNetCore.WebAssembly.Theming.Components;
