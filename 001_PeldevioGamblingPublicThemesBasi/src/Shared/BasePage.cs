@@ -1,3 +1,4 @@
+using System.Extensions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -111,6 +112,17 @@ public abstract class BasePage : GamblingComponent
         });
     }
     
+    /// <summary>
+    /// Sets the entity actions again when a page of the <typeparamref name="TPage"/> kind becomes the current page.
+    /// </summary>
+    protected void SetPageEntityActions<TPage>(RoutedContentBaseDto page) where TPage : RoutedContentBaseDto
+    {
+        if (page is TPage)
+        {
+            SetEntityActionsAsync().AsTask().AndForget();
+        }
+    }
+
     protected void SetPage(PageBaseDto page)
     {
         ContentStore.SetPage(page);
