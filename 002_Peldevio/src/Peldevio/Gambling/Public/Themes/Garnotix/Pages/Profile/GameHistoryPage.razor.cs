@@ -299,7 +299,7 @@ public class GameHistoryPage : BaseGameHistoryPage
             __builder2.AddAttribute(93, "Pager", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Peldevio.Gambling.Dtos.GridPagerDto>(History.Pager));
             // The callback is created with this page as its receiver, so Blazor re-renders the
             // page once OnPageChanged's task completes.
-            __builder2.AddAttribute(94, "OnPageChanged", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<int>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>((object)this, new Func<int, System.Threading.Tasks.Task>(((BaseGameHistoryPage)this).OnPageChanged))));
+            __builder2.AddAttribute(94, "OnPageChanged", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<int>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>((object)this, new Func<int, System.Threading.Tasks.Task>(this.OnPageChanged))));
             __builder2.CloseComponent();
             __builder2.CloseElement();
         }));
