@@ -2,7 +2,8 @@
 using GamblingServer;
 
 var builder = WebApplication.CreateBuilder(args);
-builder.WebHost.UseUrls("http://127.0.0.1:5000");
+if (builder.Configuration["urls"] is null)
+    builder.WebHost.UseUrls("http://127.0.0.1:5000");
 // Serves the static web assets of referenced projects (the Garnotix client, once referenced) in any environment;
 // without a manifest beside the dll this does nothing.
 builder.WebHost.UseStaticWebAssets();

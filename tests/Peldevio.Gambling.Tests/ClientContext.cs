@@ -6,6 +6,8 @@ using Microsoft.AspNetCore.Components.WebAssembly.Services;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Peldevio.Gambling.Customers.Dtos;
+using Peldevio.Gambling.Services;
 using Tjt.AspNetCore.Components.WebAssembly;
 using Tjt.Modularity;
 using Garnotix = Peldevio.Gambling.Public.Themes.Garnotix;
@@ -47,6 +49,10 @@ public class ClientContext : BunitContext
             options.PlugInSources.AddTypes(typeof(AspNetCoreComponentsWebAssemblyModule)));
         Garnotix.Program.InitializeApplicationAsync(Services, application).GetAwaiter().GetResult();
     }
+
+    /// <summary>Signs the player in as the sign-in dialog does, through the client's own auth service.</summary>
+    public Task SignInAsync(string userName, string password)
+        => Services.GetRequiredService<IAuthService>().SignInAsync(new LoginDto(userName, password, false), null!);
 
     private static string ClientSettingsPath()
     {
