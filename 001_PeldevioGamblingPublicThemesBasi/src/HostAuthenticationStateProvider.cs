@@ -68,9 +68,10 @@ public class HostAuthenticationStateProvider : AuthenticationStateProvider, IHos
         ResetCache();
 
         AccessToken = token;
+        // A null or empty token is stored too, so signing out drops the token the state is read from.
+        await TokenProvider.SetAccessToken(AccessToken);
         if (!string.IsNullOrEmpty(AccessToken))
         {
-            await TokenProvider.SetAccessToken(AccessToken);
             // Configuration is reloaded only for a non-empty token; with null or empty the old
             // configuration stays.
             await _webAssemblyCached.InitializeAsync();

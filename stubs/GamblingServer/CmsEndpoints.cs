@@ -14,7 +14,7 @@ namespace GamblingServer;
 /// <summary>content, content/navigation, content/error, sites/gambling, bonuses, download-terms.</summary>
 public static partial class CmsEndpoints
 {
-    private const int PostsPerPage = 10;
+    private const int PostsPerPage = 4;
 
     public static void MapCmsEndpoints(this WebApplication app)
     {
@@ -38,21 +38,22 @@ public static partial class CmsEndpoints
 
     /// <summary>
     /// The page or post of <paramref name="slug"/> (the start page when empty); a game's server id gives the frame page of
-    /// that game; the blog page carries the posts of <paramref name="route"/> and <paramref name="category"/>. Anything else
-    /// is a page with TypeId "404".
+    /// that game; the blog page carries page <paramref name="pagenum"/> of the posts of <paramref name="route"/> and
+    /// <paramref name="category"/>. Anything else is a page with TypeId "404".
     /// </summary>
-    private static IResult Content(string? slug, string? route, string? category, HttpContext context, GamblingStore store)
+    private static IResult Content(string? slug, string? route, string? category, int? pagenum, HttpContext context, GamblingStore store)
     {
         RoutedContentBaseDto page;
         if (string.IsNullOrEmpty(slug))
             page = store.Pages.Values.OfType<PageBaseDto>().First(p => p.IsStartPage);
         else if (store.Pages.TryGetValue(slug, out var found))
-            page = found is BlogPageDto blog ? WithArchive(blog, route, category, store) : found;
+            page = found is BlogPageDto blog ? WithArchive(blog, route, category, pagenum ?? 1, store) : found;
         else if (store.Games.FirstOrDefault(g => string.Equals(g.ServerId, slug, StringComparison.OrdinalIgnoreCase)) is { } game)
         {
             var frame = GamblingStore.Clone(store.FrameTemplate);
             (frame.Id, frame.Slug, frame.Title, frame.Permalink) = (GamblingStore.IdOf(slug), slug, game.Title, $"/casino/{slug}");
-            frame.Game = new FrameGameRegionDto { GameId = new() { Value = game.ServerId }, Provider = new() { Value = game.Provider }, Gateway = new() { Value = game.Gateway } };
+            frame.Game = new FrameGameRegionDto { GameId = new() { Value = game.ServerId }, Provider = new() { Value = game.Provider }, Gateway = new() { Value = game.Gateway },
+                HideFooter = new() { Value = true } };
             page = frame;
         }
         else
@@ -62,13 +63,13 @@ public static partial class CmsEndpoints
         return Results.Json((object)page);
     }
 
-    private static BlogPageDto WithArchive(BlogPageDto blog, string? route, string? category, GamblingStore store)
+    private static BlogPageDto WithArchive(BlogPageDto blog, string? route, string? category, int pagenum, GamblingStore store)
     {
         var posts = store.Posts
             .Where(p => string.IsNullOrEmpty(route) || p.Route.Trim('/').Equals(route.Trim('/'), StringComparison.OrdinalIgnoreCase))
             .Where(p => string.IsNullOrEmpty(category) || p.Category?.Slug == category)
             .ToList();
-        var (rows, pager) = GamblingStore.PageOf(posts, 1, PostsPerPage);
+        var (rows, pager) = GamblingStore.PageOf(posts, pagenum, PostsPerPage);
         var copy = GamblingStore.Clone(blog);
         copy.Archive = new PostArchiveDto<PostInfoDto>
         {

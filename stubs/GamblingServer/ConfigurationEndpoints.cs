@@ -101,7 +101,7 @@ public static class ConfigurationEndpoints
     private static IResult Page(string title, string text, string markup = "") =>
         Results.Content($"""
             <!DOCTYPE html>
-            <html lang="en"><head><meta charset="utf-8"><title>{WebUtility.HtmlEncode(title)}</title></head>
+            <html lang="en"><head><meta charset="utf-8"><link rel="icon" href="data:,"><title>{WebUtility.HtmlEncode(title)}</title></head>
             <body style="font-family:sans-serif;background:#1e1e1e;color:#eee;padding:2rem">
             <h1>{WebUtility.HtmlEncode(title)}</h1><p>{WebUtility.HtmlEncode(text)}</p>{markup}
             </body></html>

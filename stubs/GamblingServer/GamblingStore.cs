@@ -210,7 +210,7 @@ public class Account
     /// <summary>The amount wagered so far on each bonus, by bonus id.</summary>
     public Dictionary<Guid, decimal> Wagered { get; set; } = [];
 
-    /// <summary>Codes and tokens sent to the player and not used yet, by purpose ("login", "phone:+44 7700", "email", "reset").</summary>
+    /// <summary>Codes and tokens sent to the player and not used yet, by purpose ("login", "phone:44 7700", "email", "reset").</summary>
     [JsonIgnore]
     public Dictionary<string, string> Codes { get; } = [];
 

@@ -30,9 +30,7 @@ public static class PaymentEndpoints
                     Limit = m.LimitFor(a, CurrencyOf(context, store))
                 })]
             }));
-        // The Aninda view asks the default service for "payments/gateway/Api/..."; both paths answer the same.
         app.MapGet("/api/payments/gateway/{action}/{gateway}/{name}", Form);
-        app.MapGet("/payments/gateway/Api/{action}/{gateway}/{name}", Form);
         app.MapGroup("").RequirePlayer().MapPost("/api/payments/gateway/{action}", Session);
     }
 

@@ -35,7 +35,7 @@ public class ClientContext : BunitContext
         // bUnit's stand-ins for the authorization services give way to the real ones the framework registers.
         Services.RemoveAll<IAuthorizationService>();
         Services.RemoveAll<IAuthorizationPolicyProvider>();
-        var configuration = new ConfigurationBuilder().AddJsonFile(ClientSettingsPath()).Build();
+        var configuration = new ConfigurationBuilder().AddJsonFile(Path.Combine(AppContext.BaseDirectory, "client-appsettings.json")).Build();
         var http = server.CreateClient();
 
         Services.AddSingleton<IConfiguration>(configuration);
@@ -53,11 +53,4 @@ public class ClientContext : BunitContext
     /// <summary>Signs the player in as the sign-in dialog does, through the client's own auth service.</summary>
     public Task SignInAsync(string userName, string password)
         => Services.GetRequiredService<IAuthService>().SignInAsync(new LoginDto(userName, password, false), null!);
-
-    private static string ClientSettingsPath()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir!.FullName, "Peldevio.sln"))) dir = dir.Parent;
-        return Path.Combine(dir.FullName, "002_Peldevio/src/Peldevio/Gambling/Public/Themes/Garnotix/wwwroot/appsettings.json");
-    }
 }

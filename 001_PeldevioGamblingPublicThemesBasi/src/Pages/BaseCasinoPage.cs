@@ -32,8 +32,9 @@ public abstract class BaseCasinoPage : BasePage
     /// </summary>
     private       int    PageNumber;
 
-    protected readonly ReactiveProperty<List<string>> SelectedCategories = new(new List<string>());
-    protected readonly ReactiveProperty<List<string>> SelectedProviders  = new(new List<string>());
+    // The filter hands back the same list it changed, so these raise on every assignment, not only on a new list.
+    protected readonly ReactiveProperty<List<string>> SelectedCategories = new(new List<string>(), ReactivePropertyMode.RaiseLatestValueOnSubscribe);
+    protected readonly ReactiveProperty<List<string>> SelectedProviders  = new(new List<string>(), ReactivePropertyMode.RaiseLatestValueOnSubscribe);
     protected readonly ReactiveProperty<string?>      Search             = new();
     protected abstract GamingGatewayType              GamingGatewayType { get; }
 
@@ -207,6 +208,9 @@ public abstract class BaseCasinoPage : BasePage
     protected virtual async Task LoadMoreAsync(bool isRefresh)
     {
         await Task.CompletedTask;
+
+        // The filters raise their first values on subscription, before the games are loaded.
+        if (Games is null) return;
 
         IsLoading.TurnOn();
 

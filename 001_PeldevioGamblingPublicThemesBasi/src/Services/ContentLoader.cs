@@ -62,7 +62,8 @@ public sealed class ContentLoader : IContentLoader
 	
 	public async Task<PageType> LoadPageAsync<PageType>(string slug, Dictionary<string, string> query = null, CancellationToken cancellationToken = default) where PageType : PageBaseDto, new()
 	{
-		if (RuntimeInformation.ProcessArchitecture == Architecture.Wasm)
+		// The store keeps one page per slug, so a page asked for with a query (an archive page) is always loaded.
+		if (RuntimeInformation.ProcessArchitecture == Architecture.Wasm && query == null)
 		{
 			var page = AppStore.GetPage<PageType>(slug);
 			if (page != default)

@@ -49,8 +49,8 @@ public record RegisterDto : ProfileDto
     /// <summary>The Turkish identity number, required when the currency is TRY.</summary>
     public string TC { get; set; } = string.Empty;
 
-    /// <summary>The currencies to choose from; sent only by the server.</summary>
-    public List<string>? Currencies { get; set; }
+    /// <summary>The currencies to choose from; sent only by the server (empty until it has).</summary>
+    public List<string>? Currencies { get; set; } = [];
 }
 
 /// <summary>A date of birth entered as three choices; 0 means not chosen.</summary>

@@ -6,7 +6,7 @@ namespace Tjt.ExceptionHandling;
 
 /// <summary>
 /// Message and details of an error: a refused server call gives the server's message (details: its details and
-/// validation messages), a user-friendly, not-found or authorization error its own message, anything else a generic text.
+/// validation messages that do not repeat it), a user-friendly, not-found or authorization error its own message, anything else a generic text.
 /// </summary>
 public class ExceptionToErrorInfoConverter
 {
@@ -15,7 +15,7 @@ public class ExceptionToErrorInfoConverter
     public (string Message, string Details) Convert(Exception exception) => exception switch
     {
         RemoteCallException { Error: { } error } => (error.Message ?? GenericMessage,
-            string.Join(" ", (error.ValidationErrors ?? []).Select(v => v.Message).Prepend(error.Details).Where(m => !string.IsNullOrEmpty(m)))),
+            string.Join(" ", (error.ValidationErrors ?? []).Select(v => v.Message).Prepend(error.Details).Where(m => !string.IsNullOrEmpty(m) && m != error.Message))),
         UserFriendlyException or NotFoundException or AuthorizationException => (exception.Message, string.Empty),
         FlurlHttpException { InnerException: NotFoundException or AuthorizationException } http => Convert(http.InnerException!),
         FlurlHttpException http => (GenericMessage, http.StatusCode is { } status ? $"The server answered {status}." : "The server could not be reached."),

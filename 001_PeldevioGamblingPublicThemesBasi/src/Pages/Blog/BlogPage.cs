@@ -41,7 +41,10 @@ public sealed partial class BlogPage : ContentPage<BlogPageDto>
         Page = await PageLoader.LoadPageAsync<BlogPageDto>(Slug,
             new Dictionary<string, string?>
             {
-                { "route", PostRoute }
+                { "route", PostRoute },
+                { "category", Category },
+                { "tag", PageTag },
+                { "pagenum", Pagenum?.ToString() }
             },
             TokenSource.Token);
 

@@ -75,6 +75,12 @@ public abstract class Sliders : BaseView
 
     protected async Task OpenDeposit()
     {
+        // Guests get the login dialog, as a deposit needs a player.
+        if (!CurrentUser.IsAuthenticated)
+        {
+            await OpenLogin();
+            return;
+        }
         // Opens the payment modal fixed to deposits.
         await ShowDialogAsync<PaymentModal>(string.Empty, new DialogParameters()
         {

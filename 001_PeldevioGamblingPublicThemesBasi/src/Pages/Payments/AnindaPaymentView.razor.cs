@@ -22,8 +22,8 @@ public class AnindaPaymentView : BasePaymentView<Aninda>
         try
         {
             var paymentMethod = await Http
-                .Request("payments/gateway")
-                .AppendPathSegments("Api", Action.ToString(), PaymentMethod.Gateway, PaymentMethod.Name)
+                .Request("payments/gateway", "Api")
+                .AppendPathSegments(Action.ToString(), PaymentMethod.Gateway, PaymentMethod.Name)
                 .GetJsonAsync<PaymentMethod<Aninda>>(cancellationToken: TokenSource.Token);
 
             // The validator keeps the limits and the balance as they are at load time. RefreshUser

@@ -48,10 +48,10 @@ public abstract class BasePaymentView<T> : BaseView where T : AmountInput
 
     protected virtual async Task CreatePaymentSession()
     {
-        // Withdrawals are checked against TotalInitialBalance before any request, so an amount
+        // Withdrawals are checked against Balance before any request, so an amount
         // above it never reaches the server.
         if (Action == PaymentAction.Withdraw)
-            if (Input.Form.Amount > AppStore.UserBalance.Value!.TotalInitialBalance.Value)
+            if (Input.Form.Amount > AppStore.UserBalance.Value!.Balance.Value)
             {
                 await NotificationService.Warn(
                     Ls("ValidationResource", "InsufficientBalance").ToString()!

@@ -58,7 +58,7 @@ public partial class IdentityPaymentView : BasePaymentView<IdentityPaymentInput>
             return;
         }
 
-        IsLoading.TurnOn();
+        IsProcessing.TurnOn();
         try
         {
             var viewModel = new
@@ -88,7 +88,7 @@ public partial class IdentityPaymentView : BasePaymentView<IdentityPaymentInput>
         }
         catch (Exception ex)
         {
-            IsLoading.TurnOff();
+            IsProcessing.TurnOff();
             await HandleErrorAsync(ex);
         }
     }

@@ -156,7 +156,7 @@ public partial class Atlas : BaseView, IAsyncDisposable
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError("1000", ex);
+                    Logger.LogError(ex, "1000");
                 }
 
                 await Task.CompletedTask;

@@ -54,7 +54,11 @@ public abstract class BaseComponent : ComponentBase, IDisposableOwner, IDisposab
 
     protected INotificationService NotificationService => Service<INotificationService>();
 
-    protected ILogger Logger => _logger ??= Service<ILoggerFactory>().CreateLogger(GetType());
+    /// <summary>Created when the component is, so that late work (an async void handler) still logs after the services are gone.</summary>
+    protected ILogger Logger => _logger!;
+
+    [Inject]
+    private ILoggerFactory TjtLoggerFactory { get => null!; set => _logger = value.CreateLogger(GetType()); }
 
     /// <summary>Cancelled when the component is disposed.</summary>
     protected CancellationTokenSource TokenSource { get; } = new();

@@ -87,8 +87,8 @@ public class LuckitPage : BasePage, IAsyncDisposable
         });
 
         
-        AppStore.ShowFooter.TurnOff();
         base.OnInitialized();
+        AppStore.ShowFooter.TurnOff();
     }
 
     protected override async Task OnFirstAfterRenderAsync()

@@ -2,6 +2,7 @@
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using Flurl.Http;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Reactive.Bindings.Notifiers;
@@ -27,7 +28,8 @@ public abstract class BaseDomComponent : BaseComponent
     protected BaseDomComponent()
     {
         IsLoading.Merge(IsProcessing).Subscribe(_ => InvokeStateHasChanged()).DisposeWith(this);
-        _parametersSet.DisposeWith(this);
+        // Completed rather than disposed: work still running after disposal may subscribe or set parameters.
+        System.Reactive.Disposables.Disposable.Create(_parametersSet.OnCompleted).DisposeWith(this);
     }
 
     [Parameter]
@@ -136,7 +138,16 @@ public abstract class BaseDomComponent : BaseComponent
 
     protected override async Task OnInitializedAsync()
     {
-        await OnInitAsync();
+        try
+        {
+            await OnInitAsync();
+        }
+        catch (Exception e) when (TokenSource.IsCancellationRequested && e is OperationCanceledException or FlurlHttpException { InnerException: OperationCanceledException })
+        {
+            // The component went away while it loaded: its cancelled calls end here.
+            return;
+        }
+
         await base.OnInitializedAsync();
     }
 

@@ -125,11 +125,11 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Pages
                 await OpenLogin();
                 return;
             }
-            // Live games go to the casino root, and any other game goes to its casino/{ServerId}
-            // path; the fun flag does not change the target.
+            // Live games go to the live casino list, and any other game goes to its
+            // casino/{ServerId} path; the fun flag does not change the target.
             if (game.Type == GameDisplayType.Live)
             {
-                await NavigateTo($"casino");
+                await NavigateTo($"live-casino");
             }
             else
             {

@@ -24,8 +24,8 @@ public class PaymentCancelPage : BasePage
 		builder.OpenElement(0, "div");
 		builder.AddAttribute(1, "class", "p-2 flex flex-col items-center justify-center min-h-half mt-4 lg:px-6 lg:mt-36");
 		builder.OpenComponent<Animation>(2);
-		// The rubber-band effect plays only when IsPrerender() returns true.
-		builder.AddAttribute(3, "Enabled", IsPrerender());
+		// The rubber-band effect plays once the page runs in the browser, not while prerendering.
+		builder.AddAttribute(3, "Enabled", !IsPrerender());
 		builder.AddAttribute(4, "Effect", Effect.RubberBand);
 		builder.AddAttribute(5, "Speed", TimeSpan.FromMilliseconds(1000));
 		builder.AddAttribute(6, "ChildContent", (RenderFragment)(icon =>

@@ -21,8 +21,8 @@ public class PaymentCompletePage : BasePage
 		builder.OpenElement(0, "div");
 		builder.AddAttribute(1, "class", "p-4 flex flex-col items-center justify-center mt-4 min-h-half lg:px-6 lg:mt-36");
 		builder.OpenComponent<Animation>(2);
-		// Animation is enabled only when IsPrerender() is true, as on the cancel and return pages.
-		builder.AddAttribute(3, "Enabled", IsPrerender());
+		// Animation is enabled only when not prerendering, as on the cancel and return pages.
+		builder.AddAttribute(3, "Enabled", !IsPrerender());
 		builder.AddAttribute(4, "Effect", Effect.RubberBand);
 		builder.AddAttribute(5, "Speed", TimeSpan.FromMilliseconds(1000));
 		builder.AddAttribute(6, "ChildContent", (RenderFragment)(icon =>

@@ -22,7 +22,7 @@ public class PaymentReturnPage : BasePage
 		builder.OpenElement(0, "div");
 		builder.AddAttribute(1, "class", "p-2 flex flex-col items-center justify-center min-h-half mt-4 lg:px-6 lg:mt-36");
 		builder.OpenComponent<Animation>(2);
-		builder.AddAttribute(3, "Enabled", IsPrerender());
+		builder.AddAttribute(3, "Enabled", !IsPrerender());
 		builder.AddAttribute(4, "Effect", Effect.RubberBand);
 		builder.AddAttribute(5, "Speed", TimeSpan.FromMilliseconds(1000));
 		builder.AddAttribute(6, "ChildContent", (RenderFragment)(icon =>

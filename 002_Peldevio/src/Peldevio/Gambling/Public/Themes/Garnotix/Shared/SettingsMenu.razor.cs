@@ -439,14 +439,12 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
                             }
                             else if (menuItem.Icon.Value is not null)
                             {
-                                // This branch is chosen by the child's icon, but the markup is
-                                // built from the parent's Icon and CssClass.
-                                if (menu.Icon.IsT0)
+                                if (menuItem.Icon.IsT0)
                                 {
                                     __builder2.OpenComponent<Icon>(92);
-                                    __builder2.AddAttribute(93, "Path", menu.Icon.AsT0);
+                                    __builder2.AddAttribute(93, "Path", menuItem.Icon.AsT0);
                                     __builder2.AddAttribute(94, "Color", "primary");
-                                    __builder2.AddAttribute(95, "ViewBox", menu.CssClass);
+                                    __builder2.AddAttribute(95, "ViewBox", menuItem.CssClass);
                                     __builder2.AddAttribute(96, "width", "35");
                                     __builder2.AddAttribute(97, "height", "35");
                                     __builder2.AddAttribute(98, "Size", "lg");
@@ -454,9 +452,9 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
                                 }
                                 else
                                 {
-                                    // When the parent icon holds its second alternative, that
-                                    // value is added as content rather than drawn as an Icon.
-                                    __builder2.AddContent(99, menu.Icon.AsT1);
+                                    // When the icon holds its second alternative, that value is
+                                    // added as content rather than drawn as an Icon.
+                                    __builder2.AddContent(99, menuItem.Icon.AsT1);
                                 }
 
                                 __builder2.OpenElement(100, "span");

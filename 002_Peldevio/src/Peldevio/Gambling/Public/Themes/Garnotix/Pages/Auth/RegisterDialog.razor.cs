@@ -1,5 +1,6 @@
 using Flurl.Http;
 using Microsoft.AspNetCore.Components.Rendering;
+using System.Extensions;
 using Microsoft.Extensions.Logging;
 using Peldevio.Gambling.Bonuses.Dtos;
 using Peldevio.Gambling.Customers.Validators;
@@ -71,9 +72,14 @@ public partial class RegisterDialog : RegisterView
             Navigation.CurrentUrl.QueryParams.TryGetFirst("returnUrl", out var returnUrl);
             // The `with` copy drops the currency list from the payload while RegisterInput keeps
             // it for the currency select.
-            await AuthService.SignUpFullAsync(RegisterInput with { Currencies = null }, returnUrl?.ToString(),
+            var result = await AuthService.SignUpFullAsync(RegisterInput with { Currencies = null }, returnUrl?.ToString(),
                 cancellationToken);
             IsFinished = true;
+            // As in RegisterView: the new player goes to the menu item of the returned URL, or to the root.
+            var item = await MenuManager!.GetMenuItemByUrlAsync(result.ReturnUrl);
+            if (item != null) Navigation.NavigateTo(item.Url);
+            else Navigation.NavigateTo(AppUrlProvider!.GetRootUrl().EnsureEndsWith('/'));
+            await Dialog!.CloseAsync();
         }
         catch (RemoteCallException e)
         {
@@ -81,7 +87,7 @@ public partial class RegisterDialog : RegisterView
             // field returns to step 0, and without validation errors the step stays put.
             if (e.Error?.ValidationErrors?.Any() == true)
                 if (e.Error.ValidationErrors.SelectMany(s => s.Members).FirstOrDefault() == "phoneNumber")
-                    ChangeStep("1");
+                    ChangeStep("2");
                 else
                     ChangeStep("0");
 

@@ -37,7 +37,7 @@ public class ChangePasswordPage : BaseChangePasswordPage
         {
             RenderPasswordField(form, 15, "CurrentPassword", () => ChangePasswordInput.CurrentPassword, v => ChangePasswordInput.CurrentPassword = v);
             RenderPasswordField(form, 16, "NewPassword", () => ChangePasswordInput.Password, v => ChangePasswordInput.Password = v);
-            RenderPasswordField(form, 17, "RepeatPassword", () => ChangePasswordInput.RePassword, v => ChangePasswordInput.RePassword = v);
+            RenderPasswordField(form, 17, "NewPasswordConfirm", () => ChangePasswordInput.RePassword, v => ChangePasswordInput.RePassword = v);
             form.OpenElement(18, "button");
             form.AddAttribute(19, "type", "submit");
             form.AddAttribute(20, "class", "btn btn-primary w-full");

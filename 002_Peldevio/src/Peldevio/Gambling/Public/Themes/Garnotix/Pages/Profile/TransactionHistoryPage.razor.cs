@@ -114,8 +114,8 @@ public class TransactionHistoryPage : BaseTransactionHistoryPage
                 __builder3.OpenElement(43, "div");
                 __builder3.AddAttribute(44, "class", "absolute top-0 right-1/4 w-24 h-full bg-contain -z-10 bg-pos-center bg-no-repeat");
                 // Debits show the debit icon and every other action shows the credit icon. The
-                // file name is resolved under img/.
-                __builder3.AddAttribute(45, "style", $"background-image: url('img/{(transaction.Action == TransactionAction.Debit ? transaction.DebitIcon : transaction.CreditIcon)}');");
+                // base has already made each icon a full address under {CdnUrl}/img/.
+                __builder3.AddAttribute(45, "style", $"background-image: url('{(transaction.Action == TransactionAction.Debit ? transaction.DebitIcon : transaction.CreditIcon)}');");
                 __builder3.CloseElement();
 
                 __builder3.AddMarkupContent(46, "\r\n                            ");
