@@ -17,7 +17,7 @@ public partial class PromotionsPage
 		}
 
 		builder.OpenElement(0, "div");
-		builder.AddAttribute(1, "class", "grid md:grid-cols-2 xl:grid-cols-3 gap-4 mb-8");
+		builder.AddAttribute(1, "class", "grid md:grid-cols-3 gap-4 mb-8");
 		foreach (var bonus in Bonuses)
 		{
 			var description = bonus.Content?.Description;
@@ -29,7 +29,7 @@ public partial class PromotionsPage
 			{
 				builder.OpenComponent<ImageField>(5);
 				builder.AddAttribute(6, "Model", description.Image);
-				builder.AddAttribute(7, "Class", "w-full h-48 object-cover");
+				builder.AddAttribute(7, "Class", "w-full h-32 object-cover");
 				builder.CloseComponent();
 			}
 			builder.OpenElement(8, "h3");
