@@ -49,6 +49,7 @@ public class AuthTests(ServerFixture server) : IClassFixture<ServerFixture>
         var configuration = await client.Services.GetRequiredService<HttpClient>()
             .GetFromJsonAsync<Tjt.AspNetCore.WebAssembly.ApplicationConfigurations.ApplicationConfigurationDto>("api/application-configuration");
         Assert.Equal("tr", configuration!.Localization.CurrentCulture!.CultureName);
+        Assert.Equal("Giriş", configuration.Localization.Values["Default"]["Login"]);
     }
 
     // J08
