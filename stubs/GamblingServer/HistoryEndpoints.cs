@@ -48,7 +48,7 @@ public static class HistoryEndpoints
                 var (rows, pager) = GamblingStore.PageOf(friends.Select(f => new FriendDto
                 {
                     UserName = f.UserName, Registered = f.Registered, Currency = f.Currency,
-                    Deposits = [.. Deposits(f).GroupBy(t => t.CreditAmountCode).Select(g => new FriendDepositDto(g.Key, g.Sum(t => t.CreditAmountValue)))]
+                    Deposits = [.. Deposits(f).OrderBy(t => t.CreationTime).Select(t => new FriendDepositDto(t.CreditAmountCode, t.CreditAmountValue))]
                 }).ToList(), page);
                 return new ReferToFriendDto { List = rows, Pager = pager };
             }

@@ -262,11 +262,15 @@ public class MoneyTests(ServerFixture server) : IClassFixture<ServerFixture>
             await browser.GetAsync($"/?btag={name}");
             (await browser.PostAsJsonAsync("api/auth/register", Account(friend))).EnsureSuccessStatusCode();
         }
+        server.Store.Credit(friend, 30);
+        server.Store.Credit(friend, 20);
 
         var app = OpenApp(client, "/profile/refer-friends");
 
         app.WaitForAssertion(() => Assert.Contains(friend, app.Find("main").TextContent), Wait);
         Assert.Contains($"?btag={name}", app.Find("main").TextContent);
+        // Each deposit is its own entry, oldest first.
+        Assert.Matches(@"1\s*30\.00 EUR\s*2\s*20\.00 EUR", app.Find(".friend-deposit").TextContent);
     }
 
     [Fact]

@@ -22,5 +22,5 @@ public class FriendDto
     public List<FriendDepositDto> Deposits { get; set; } = [];
 }
 
-/// <summary>The total a referred friend deposited in one currency.</summary>
+/// <summary>One deposit a referred friend made.</summary>
 public record FriendDepositDto(string Currency, decimal Amount);
