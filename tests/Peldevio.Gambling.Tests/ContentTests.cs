@@ -248,6 +248,7 @@ public class ContentTests(ServerFixture server) : IClassFixture<ServerFixture>
         using var client = new ClientContext(server);
         var app = OpenApp(client, "/promotions");
         var link = app.WaitForElement("a:contains('25% weekend reload')", Wait).GetAttribute("href")!;
+        Assert.Contains("Pick a promotion and claim it with your next deposit.", app.Markup);
 
         client.Services.GetRequiredService<NavigationManager>().NavigateTo(link);
 
@@ -277,6 +278,13 @@ public class ContentTests(ServerFixture server) : IClassFixture<ServerFixture>
         var app = OpenApp(client, "/promotion/5a1f0000-0000-4000-8000-000000000099");
 
         app.WaitForAssertion(() => Assert.Contains("The page you are looking for may have been moved", app.Markup), Wait);
+
+        // The next promotion opened from the list is loaded for itself, not handed the unknown one's entry.
+        var navigation = client.Services.GetRequiredService<NavigationManager>();
+        navigation.NavigateTo("/promotions");
+        navigation.NavigateTo(app.WaitForElement("a:contains('25% weekend reload')", Wait).GetAttribute("href")!);
+
+        app.WaitForAssertion(() => Assert.Contains("The bonus expires after 7 days.", app.Markup), Wait);
     }
 
     // J30

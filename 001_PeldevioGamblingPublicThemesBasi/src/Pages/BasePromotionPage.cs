@@ -73,10 +73,9 @@ public abstract class BasePromotionPage : BasePage
         {
             IsLoading.TurnOn();
 
-            // The cached entry is keyed only by type name, not by Slug, so within one StateService
-            // every slug reuses whatever was stored first. The HTTP response is also memory-cached
-            // for 60 seconds.
-            var dto = await StateService.GetOrAddValue(nameof(BonusTemplateDto), () => Http.Request("bonuses/get/", "Api")
+            // The cached entry is keyed by the promotion's Slug, so each slug gets its own entry.
+            // The HTTP response is also memory-cached for 60 seconds.
+            var dto = await StateService.GetOrAddValue($"{nameof(BonusTemplateDto)}/{Slug}", () => Http.Request("bonuses/get/", "Api")
                                                                                             .AppendPathSegment(Slug)
                                                                                             .ApplyMemoryCaching(new MemoryCacheEntryOptions
                                                                                              {
@@ -101,9 +100,9 @@ public abstract class BasePromotionPage : BasePage
         {
             NotFound = true;
 
-            // A null is persisted under the same key so a later load returns null and shows not
-            // found without calling the API again.
-            StateService.Persist(nameof(BonusTemplateDto), (BonusTemplateDto)null!);
+            // A null is persisted under the same slug's key so a later load of that slug returns null
+            // and shows not found without calling the API again.
+            StateService.Persist($"{nameof(BonusTemplateDto)}/{Slug}", (BonusTemplateDto)null!);
         }
         catch (Exception e)
         {
