@@ -393,6 +393,29 @@ public class ContentTests(ServerFixture server) : IClassFixture<ServerFixture>
         }, Wait);
     }
 
+    [Fact]
+    public void A_screen_without_a_description_of_its_own_gets_the_sites()
+    {
+        using var client = new ClientContext(server);
+        var head = client.Render<Microsoft.AspNetCore.Components.Web.HeadOutlet>();
+
+        OpenApp(client, "/no/such/page");
+
+        head.WaitForAssertion(() => Assert.Contains("name=\"description\" content=\"Slots, live casino and sports betting.\"", head.Markup), Wait);
+    }
+
+    [Fact]
+    public void A_page_opened_directly_without_a_title_of_its_own_leaves_the_host_pages_title()
+    {
+        using var client = new ClientContext(server);
+        var head = client.Render<Microsoft.AspNetCore.Components.Web.HeadOutlet>();
+
+        var app = OpenApp(client, "/auth/login");
+
+        app.WaitForElement("main input[type=password]", Wait);
+        Assert.DoesNotContain("<title>", head.Markup);
+    }
+
     // J35
     [Fact]
     public void The_header_offers_the_live_chat()

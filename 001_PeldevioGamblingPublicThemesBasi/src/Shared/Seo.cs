@@ -50,12 +50,15 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Shared {
 
         /// <summary>
         /// Both parts are rebuilt on every render, so a page change pushed from the app store
-        /// replaces the title and meta tags.
+        /// replaces the title and meta tags. Until the first change no title is rendered, so the
+        /// host page's own title stands.
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder) {
-            builder.OpenComponent<PageTitle>(0);
-            builder.AddAttribute(1, "ChildContent", (RenderFragment)(title => title.AddContent(2, Title)));
-            builder.CloseComponent();
+            if (Title is not null) {
+                builder.OpenComponent<PageTitle>(0);
+                builder.AddAttribute(1, "ChildContent", (RenderFragment)(title => title.AddContent(2, Title)));
+                builder.CloseComponent();
+            }
 
             builder.OpenComponent<HeadContent>(3);
             builder.AddAttribute(4, "ChildContent", (RenderFragment)BuildHeadContent);

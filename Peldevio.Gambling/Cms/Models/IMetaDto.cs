@@ -8,7 +8,7 @@ public interface IMetaDto
     string Title { get; }
     string MetaTitle { get; }
     string MetaKeywords { get; }
-    string MetaDescription { get; }
+    string? MetaDescription { get; }
     bool MetaIndex { get; }
     bool MetaFollow { get; }
     string OgTitle { get; }

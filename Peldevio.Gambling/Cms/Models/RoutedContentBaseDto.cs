@@ -23,7 +23,7 @@ public abstract class RoutedContentBaseDto : IMetaDto
 
     public string MetaTitle { get; set; } = string.Empty;
     public string MetaKeywords { get; set; } = string.Empty;
-    public string MetaDescription { get; set; } = string.Empty;
+    public string? MetaDescription { get; set; }
     public bool MetaIndex { get; set; } = true;
     public bool MetaFollow { get; set; } = true;
     public string OgTitle { get; set; } = string.Empty;
