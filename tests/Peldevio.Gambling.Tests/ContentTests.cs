@@ -206,6 +206,25 @@ public class ContentTests(ServerFixture server) : IClassFixture<ServerFixture>
         Assert.Contains("hidden", app.Find("footer").ParentElement!.ClassName);
     }
 
+    [Theory]
+    [InlineData("/casino/starburst", "Game")]
+    [InlineData("/casino/no-such-game", "Page not found")]
+    public async Task A_game_page_is_titled_by_its_cms_page_and_an_unknown_game_is_not_found(string route, string title)
+    {
+        using var client = new ClientContext(server);
+        await client.SignInAsync("demo", "Demo1234!");
+        var head = client.Render<Microsoft.AspNetCore.Components.Web.HeadOutlet>();
+        var titles = new List<string?>();
+        using var pages = client.Services.GetRequiredService<IAppStore>().CurrentPage.Subscribe(page => titles.Add(page?.Title));
+
+        var app = OpenApp(client, route);
+
+        head.WaitForAssertion(() => Assert.Contains($"<title>{title} | Garnotix Casino &amp; Sportsbook</title>", head.Markup), Wait);
+        app.WaitForAssertion(() => Assert.Equal(title == "Game", app.FindAll("iframe").Count == 1), Wait);
+        // The not-found screen is not drawn while the game page loads.
+        Assert.Equal(title == "Page not found", titles.Contains("Page not found"));
+    }
+
     [Fact]
     public void A_guest_gets_the_refusal_of_a_real_money_game()
     {

@@ -136,16 +136,24 @@ public abstract class BaseDomComponent : BaseComponent
     /// <summary>Work for a server-side prerender; this client is never prerendered, so it does not run.</summary>
     protected virtual Task OnFirstPrerenderAsync() => Task.CompletedTask;
 
+    /// <summary>Runs <see cref="OnInitAsync"/>; while it waits, <see cref="IsLoading"/> is on, so the first load shows as loading.</summary>
     protected override async Task OnInitializedAsync()
     {
+        var waited = false;
         try
         {
-            await OnInitAsync();
+            var init = OnInitAsync();
+            if (waited = !init.IsCompleted) IsLoading.TurnOn();
+            await init;
         }
         catch (Exception e) when (TokenSource.IsCancellationRequested && e is OperationCanceledException or FlurlHttpException { InnerException: OperationCanceledException })
         {
             // The component went away while it loaded: its cancelled calls end here.
             return;
+        }
+        finally
+        {
+            if (waited) IsLoading.TurnOff();
         }
 
         await base.OnInitializedAsync();
