@@ -34,7 +34,7 @@ public class MoneyTests(ServerFixture server) : IClassFixture<ServerFixture>
         var name = await NewPlayerAsync(client);
         var app = OpenPayment(client, "Deposit", method, amount, fields);
 
-        app.Find(".tjt-dialog form").Submit();
+        app.InvokeAsync(() => app.Find(".tjt-dialog form").Submit()).GetAwaiter().GetResult();
 
         var navigation = client.Services.GetRequiredService<NavigationManager>();
         app.WaitForAssertion(() => Assert.Contains("/cashier/", navigation.Uri), Wait);
@@ -56,7 +56,7 @@ public class MoneyTests(ServerFixture server) : IClassFixture<ServerFixture>
         var name = await NewPlayerAsync(client, credit: 120);
         var app = OpenPayment(client, "Withdrawal", method, null, fields);
 
-        app.Find(".tjt-dialog form").Submit();
+        app.InvokeAsync(() => app.Find(".tjt-dialog form").Submit()).GetAwaiter().GetResult();
 
         app.WaitForAssertion(() => Assert.Contains("Your withdrawal request has been received", app.Find(".tjt-dialog").TextContent), Wait);
         var account = server.Store.FindAccount(name)!;
@@ -357,7 +357,7 @@ public class MoneyTests(ServerFixture server) : IClassFixture<ServerFixture>
         var app = OpenMethod(OpenApp(client), action, method);
         app.WaitForElement(".tjt-dialog form", Wait);
         if (amount != null)
-            app.Find(".tjt-dialog input[type=number]").Input(amount);
+            app.InvokeAsync(() => app.Find(".tjt-dialog input[type=number]").Input(amount)).GetAwaiter().GetResult();
         for (var i = 0; i < fields.Length; i++)
             Fill(app, ".tjt-dialog input:not([type=number])", fields[i], i);
         return app;
