@@ -84,12 +84,12 @@ public class WasmAuthService : IAuthService
 
     public async Task<bool> SignOutAsync()
     {
-        // Any HTTP status is accepted so a failed server logout still clears the local token
-        // below.
+        // Any HTTP status and body is accepted so a failed server logout still clears the local
+        // token below.
         await Proxy.Request("api/auth/logout")
             .AllowAnyHttpStatus()
             .PostJsonAsync(new { })
-            .ReceiveJson<bool>();
+            .ReceiveString();
         // Clearing the token resets the cached user and tells components the user is now signed
         // out.
         await HostAuthenticationStateProvider.SetTokenAsync(null);

@@ -3,6 +3,7 @@ using System.Reactive.Linq;
 using AngleSharp.Dom;
 using Bunit;
 using FluentValidation;
+using Flurl.Http.Testing;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Peldevio.Gambling.Customers.Dtos;
@@ -187,6 +188,21 @@ public class AuthTests(ServerFixture server) : IClassFixture<ServerFixture>
         Assert.True(account.EmailConfirmed);
     }
 
+    [Fact]
+    public void A_confirmation_whose_result_is_false_is_not_shown_as_confirmed()
+    {
+        using var http = new HttpTest();
+        http.ForCallsTo("*/api/auth/confirm-email").RespondWithJson(new { result = false });
+        http.AllowRealHttp();
+        using var client = new ClientContext(server);
+        var account = server.Store.FindAccount(NewPlayer())!;
+
+        var app = OpenApp(client, $"/auth/confirm-email?UserId={account.Id}&Token={account.Codes["email"]}");
+
+        app.WaitForAssertion(() => Assert.Contains("Something went wrong. Please try again.", app.Find("main").TextContent), Wait);
+        Assert.DoesNotContain("Your e-mail address has been confirmed.", app.Find("main").TextContent);
+    }
+
     // J14
     [Fact]
     public async Task Signing_out_from_the_drawer_shows_the_sign_in_buttons_again()
@@ -202,6 +218,22 @@ public class AuthTests(ServerFixture server) : IClassFixture<ServerFixture>
         app.WaitForAssertion(() => Assert.Contains("Login", app.Find("header").TextContent), Wait);
         app.WaitForAssertion(() => Assert.Equal(1, menuReloads()), Wait);
         Assert.False(client.Services.GetRequiredService<ICurrentUser>().IsAuthenticated);
+    }
+
+    [Fact]
+    public async Task A_sign_out_the_server_answers_with_an_error_page_still_signs_the_player_out()
+    {
+        using var http = new HttpTest();
+        http.ForCallsTo("*/api/auth/logout").RespondWith("<html><body>502 Bad Gateway</body></html>", 502);
+        http.AllowRealHttp();
+        using var client = new ClientContext(server);
+        await client.SignInAsync(NewPlayer(), "Secret1");
+        var app = OpenApp(client);
+        app.Find("header button.text-primary").Click();
+
+        app.WaitForElement("aside.tjt-drawer button:contains('Logout')", Wait).Click();
+
+        app.WaitForAssertion(() => Assert.False(client.Services.GetRequiredService<ICurrentUser>().IsAuthenticated), Wait);
     }
 
     public static TheoryData<IValidator, object, string?> FormRules() => new()

@@ -339,6 +339,21 @@ public class ContentTests(ServerFixture server) : IClassFixture<ServerFixture>
         Assert.DoesNotContain("Something went wrong", app.Markup);
     }
 
+    [Theory]
+    [InlineData("/about/no-such-page", "/about/privacy-policy", "We keep only the data needed to run your account")]
+    [InlineData("/promotion/5a1f0000-0000-4000-8000-000000000099", "/promotion/5a1f0000-0000-4000-8000-000000000003", "The bonus expires after 7 days.")]
+    public void A_page_found_after_a_missing_one_on_the_same_screen_shows_its_content(string missing, string found, string text)
+    {
+        using var client = new ClientContext(server);
+        var app = OpenApp(client, missing);
+        app.WaitForAssertion(() => Assert.Contains("may have been moved", app.Markup), Wait);
+
+        client.Services.GetRequiredService<NavigationManager>().NavigateTo(found);
+
+        app.WaitForAssertion(() => Assert.Contains(text, app.Markup), Wait);
+        Assert.DoesNotContain("may have been moved", app.Markup);
+    }
+
     // J31
     [Fact]
     public void The_blog_pages_through_its_posts()

@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using Bunit;
 using FluentValidation;
+using Flurl.Http.Testing;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Peldevio.Gambling.Customers.Dtos;
@@ -61,6 +62,24 @@ public class MoneyTests(ServerFixture server) : IClassFixture<ServerFixture>
         app.WaitForAssertion(() => Assert.Contains("Your withdrawal request has been received", app.Find(".tjt-dialog").TextContent), Wait);
         var account = server.Store.FindAccount(name)!;
         Assert.Equal((70m, 50m), (account.Balance, account.LockedMoney));
+    }
+
+    [Fact]
+    public async Task A_pix_withdrawal_sends_the_account_and_the_document_number_under_their_own_names()
+    {
+        using var http = new HttpTest();
+        http.AllowRealHttp();
+        using var client = new ClientContext(server);
+        await NewPlayerAsync(client, credit: 120);
+        var app = OpenPayment(client, "Withdrawal", "Pix (Paygate)", null, new[] { "pix@example.com", ValidCpf });
+
+        app.InvokeAsync(() => app.Find(".tjt-dialog form").Submit()).GetAwaiter().GetResult();
+
+        app.WaitForAssertion(() => Assert.Contains("Your withdrawal request has been received", app.Find(".tjt-dialog").TextContent), Wait);
+        http.ShouldHaveCalled("*/payments/gateway/withdraw*")
+            .WithQueryParam("AccountNumber", "pix@example.com")
+            .WithQueryParam("DocumentNumber", ValidCpf)
+            .WithoutQueryParam("PaymentMethod");
     }
 
     [Theory]

@@ -165,6 +165,9 @@ public abstract class BaseCasinoPage : BasePage
 
         if (isRefreshed)
         {
+            // Refreshed games restart paging from page 0 with an empty list, as a filter change does.
+            PageNumber = 0;
+            PagedGames.Clear();
             Categories.Clear();
 
             // Categories are upper-cased before Distinct, so "slot" and "Slot" merge into "SLOT";

@@ -93,6 +93,8 @@ public abstract class BasePromotionPage : BasePage
             }
 
             Bonus = dto;
+            // A found promotion clears NotFound, so one that follows an unknown slug shows again.
+            NotFound = false;
 
             SetPage();
         }
@@ -128,7 +130,7 @@ public abstract class BasePromotionPage : BasePage
 
         // Open Graph fields are copied only when the description has an image, so text-only
         // promotions get no OG tags.
-        if (Bonus.Content.Description?.Image?.Media is not null)
+        if (Bonus.Content?.Description?.Image?.Media is not null)
         {
             dto.OgDescription = dto.MetaDescription;
             dto.OgTitle       = dto.Title;

@@ -77,6 +77,8 @@ public abstract class ContentPage<T> : BasePage where T : PageBaseDto, new()
     protected virtual async Task LoadPageAsync()
     {
         Page = await PageLoader.LoadPageAsync<T>(Slug, null, TokenSource.Token);
+        // Cleared for each loaded page, so a slug that follows a missing one shows again.
+        NotFound = false;
 
         // A missing page or one with an empty Id marks NotFound instead of throwing.
         if (Page == null || Page.Id == Guid.Empty)

@@ -31,7 +31,6 @@ public class NavToolbar: BaseTemplateView
 
         // Cleared before refilling so a rebuild after a login change does not duplicate items.
         ToolbarItemRenders.Clear();
-        var sequence = 0;
         foreach (var item in toolbar.Items)
         {
             // An item is either a ready render fragment or a component type that is wrapped in a
@@ -44,10 +43,9 @@ public class NavToolbar: BaseTemplateView
             {
                 ToolbarItemRenders.Add((builder) =>
                                        {
-                                           // The sequence counter is shared by all wrapped items
-                                           // and keeps growing with each render, so sequence
-                                           // numbers are not stable across renders.
-                                           builder.OpenComponent(sequence++, item.Component.AsT1);
+                                           // Each item is its own fragment, so the same sequence
+                                           // number serves every item and every render.
+                                           builder.OpenComponent(0, item.Component.AsT1);
                                            builder.CloseComponent();
                                        });
             }

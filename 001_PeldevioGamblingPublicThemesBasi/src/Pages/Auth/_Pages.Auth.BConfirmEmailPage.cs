@@ -32,7 +32,7 @@ public class BaseConfirmEmailPage : BasePage
     {
         try
         {
-            await Http.Request("api/auth/confirm-email")
+            var result = await Http.Request("api/auth/confirm-email")
                 .PostJsonAsync(new ConfirmEmailDto(UserId, Token))
                 .ReceiveJson<OperationResult<bool>>();
 
@@ -53,8 +53,11 @@ public class BaseConfirmEmailPage : BasePage
                 }
             }
 
-            // Set only when the request and any user refresh finished without throwing.
-            Success = true;
+            // Set from the server's result, once the request and any user refresh finished without
+            // throwing; a refused confirmation gets the same warning as missing parameters.
+            Success = result.Result;
+            if (!Success)
+                AlertManager.Alerts.Warning(L["DefaultErrorMessage"]);
         }
         catch (Exception ex)
         {

@@ -54,9 +54,8 @@ public abstract class Sliders : BaseView
 
     protected virtual async Task LoadSlidersAsync()
     {
-        // The state key does not include Kind, so after the first load every slider gets the same
-        // list regardless of its Kind.
-        var response = await StateService.GetOrAddValue("PromotionListDto", async () =>
+        // The state key includes Kind, so each slider gets the list of its own Kind.
+        var response = await StateService.GetOrAddValue($"PromotionListDto/{Kind ?? BonusKind.All}", async () =>
         {
             var result = await Http
                 .Request("bonuses")

@@ -87,7 +87,7 @@ public partial class PaygatePaymentView : BasePaymentView<Paygate> {
             var result = await Http
                 .Request("payments/gateway", "Api")
                 .AppendPathSegment(Action.ToString().ToLowerInvariant())
-                .SetQueryParams(new { PaymentMethod = Input.Form.AccountNumber, AccountNumber = Input.Form.DocumentNumber },
+                .SetQueryParams(new { Input.Form.AccountNumber, Input.Form.DocumentNumber },
                     NullValueHandling.Remove)
                 .PostJsonAsync(charge, cancellationToken: TokenSource.Token)
                 .ReceiveJson<PaymentClientResult>();

@@ -41,19 +41,22 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Shared.Fields {
         private int SmallWidth = 600;
         private int MediumWidth = 800;
 
-        protected override void OnInitialized() {
+        protected override void OnParametersSet() {
             if (Model?.HasValue ?? false) {
                 // A null Width keeps the default widths. The explicit null check only makes that
                 // plain, since a lifted comparison with null is already false.
-                if (Width < MediumWidth && Width != null) {
+                if (Width < 800 && Width != null) {
                     SmallWidth = 240;
                     MediumWidth = 440;
+                } else {
+                    SmallWidth = 600;
+                    MediumWidth = 800;
                 }
                 // Null Width or Height values are removed from the query rather than sent empty.
                 Url = UrlHelper.ToImageUrl(Model.Media.PublicUrl.SetQueryParams(new { w = Width, h = Height }, NullValueHandling.Remove));
             }
 
-            base.OnInitialized();
+            base.OnParametersSet();
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder) {

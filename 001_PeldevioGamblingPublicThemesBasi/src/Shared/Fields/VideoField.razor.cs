@@ -20,7 +20,7 @@ public sealed class VideoField : ComponentBase
     
     private string Url { get; set; } = default!;
     
-    protected override void OnInitialized()
+    protected override void OnParametersSet()
     {
         // Model must be set; the null-forgiving access throws if the parent omits it.
         if (Model!.HasValue)
@@ -28,15 +28,14 @@ public sealed class VideoField : ComponentBase
             Url = UrlHelper.ToImageUrl(Model.Media!.PublicUrl);
         }
         
-        base.OnInitialized();
+        base.OnParametersSet();
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         if (Model!.HasValue)
         {
-            // Url is only set in OnInitialized, so a Model changed later keeps the first video's
-            // address.
+            // Url is set from each new Model in OnParametersSet.
             __builder.OpenElement(0, "video");
             __builder.AddAttribute(1, "class", Class + " min-w-full min-h-49 order-1 xl:order-none object-cover");
             __builder.AddAttribute(2, "width", Width);
