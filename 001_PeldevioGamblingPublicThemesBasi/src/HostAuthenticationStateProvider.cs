@@ -121,7 +121,7 @@ public class HostAuthenticationStateProvider : AuthenticationStateProvider, IHos
                 //handle the result using claim.
                 var claims = accessToken.ParseClaimsFromJwt();
                 //expire time is in unix time stamp. not world time.
-                if (claims?.FirstOrDefault(w => w.Type == "exp").Value.ConvertTo<long>() is { } exp
+                if (claims?.FirstOrDefault(w => w.Type == "exp")?.Value.ConvertTo<long>() is { } exp
                     && DateTimeOffset.FromUnixTimeSeconds(exp) > DateTime.Now)
                 {
                     identity = new ClaimsIdentity(claims, "Bearer", AppClaimTypes.UserName, AppClaimTypes.Role);

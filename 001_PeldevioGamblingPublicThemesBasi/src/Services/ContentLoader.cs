@@ -52,8 +52,11 @@ public sealed class ContentLoader : IContentLoader
 			if (AppStore.GetPage<RoutedContentBaseDto>(slug) != null)
 				continue;
 
-			var page = await GetPageAsync(slug, cancellationToken);
-			AppStore.CachePage(page);
+			// An empty query keeps the current URL's query off each prefetch, and a page that the
+			// server reports as an error is not cached.
+			var page = await GetPageAsync(slug, cancellationToken, new Dictionary<string, string>());
+			if (page?.TypeId is not ("401" or "403" or "404"))
+				AppStore.CachePage(page);
 		}
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.Extensions;
 using System.Extensions.Collections.Generic;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -71,10 +72,9 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Shared {
                 if (!string.IsNullOrWhiteSpace(Content.MetaKeywords)) {
                     AddMeta(builder, 20, "name", "keywords", Content.MetaKeywords);
                 }
-                // When MetaDescription is whitespace but not null, the ?? keeps it and the site
-                // description is not used.
+                // An empty or whitespace MetaDescription falls back to the site description.
                 if (!string.IsNullOrWhiteSpace(Content.MetaDescription) || !string.IsNullOrWhiteSpace(SiteDescription)) {
-                    AddMeta(builder, 30, "name", "description", Content.MetaDescription ?? SiteDescription);
+                    AddMeta(builder, 30, "name", "description", string.IsNullOrWhiteSpace(Content.MetaDescription) ? SiteDescription : Content.MetaDescription);
                 }
                 if (Content is PageBaseDto { IsStartPage: true }) {
                     AddMeta(builder, 40, "property", "og:type", "website");
@@ -146,8 +146,10 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Shared {
         private async Task SetTitle() {
             // Strips the app root and tenant name from the path so it matches menu item URLs. For
             // example "/root/acme/news" with root "/root" and tenant "acme" becomes "news".
-            var path = Navigation.CurrentUrl.Path.Replace(AppUrlProvider.GetRootUrl(), "", StringComparison.InvariantCultureIgnoreCase)
-                .Replace(CurrentTenant.Name, "", StringComparison.InvariantCultureIgnoreCase).TrimStart('/');
+            var path = Navigation.CurrentUrl.Path.Replace(AppUrlProvider.GetRootUrl(), "", StringComparison.InvariantCultureIgnoreCase).TrimStart('/');
+            // Only a leading tenant segment is stripped, so a later segment holding the tenant name
+            // stays whole.
+            path = Regex.Replace(path, $"^{Regex.Escape(CurrentTenant.Name)}(/|$)", "", RegexOptions.IgnoreCase);
             var origTitle = Content is { } ? MetaTitle(Content) : await MenuManager.GetMenuItemTitleByUrlAsync(path);
             var siteTitle = SiteName ?? CurrentTenant.Name.ToPascalCase();
             // With a title this gives "News | Acme". With an empty title the site name stands

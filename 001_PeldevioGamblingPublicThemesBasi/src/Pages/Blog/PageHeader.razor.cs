@@ -110,13 +110,14 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Pages.Blog
 
 				foreach (var item in items)
 				{
-					// The component takes sequence 0 and its attributes follow from 1.
-					var sequence = 0;
-
 					RenderFragment ComponentRender()
 					{
 						return builder =>
 						{
+							// The component takes sequence 0 and its attributes follow from 1, on
+							// every render.
+							var sequence = 0;
+
 							builder.OpenComponent(sequence, item.ComponentType);
 							if (item.Arguments != null)
 							{

@@ -31,7 +31,7 @@ public class TwoFactorConfirmationDialog : BaseComponent
     /// as its model.
     /// </summary>
     [Required]
-    private string Code { set; get; }
+    public string Code { set; get; }
 
     protected AsyncReactiveCommand CheckPhoneCommand;
 
@@ -83,10 +83,10 @@ public class TwoFactorConfirmationDialog : BaseComponent
                 __builder3.CloseElement();
                 __builder3.AddMarkupContent(27, "\r\n\r\n        ");
                 __builder3.OpenComponent<Button>(28);
-                // The button calls the check directly, not through the form submit, so form
-                // validation does not run first and an empty Code can be posted.
+                // The button calls the check directly, not through the form submit, so it validates
+                // the form first and an empty Code is not posted.
                 __builder3.AddAttribute(29, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, 
-                     async () => await CheckPhoneNumberAsync()
+                     async () => { if (context.Validate()) await CheckPhoneNumberAsync(); }
                 )));
                 __builder3.AddAttribute(30, "Class", "btn btn-primary grid justify-center w-full");
                 __builder3.AddAttribute(31, "ChildContent", (RenderFragment)((__builder4) => {

@@ -94,6 +94,9 @@ public partial class Atlas : BaseView, IAsyncDisposable
         try
         {
             await Task.Delay(1000);
+            // A page left within that second is disposed already and attaches no listener.
+            if (TokenSource.IsCancellationRequested)
+                return;
 
             window = await jsRuntime.Window();
 
@@ -250,7 +253,7 @@ public partial class Atlas : BaseView, IAsyncDisposable
 
             else
             {
-                jsonElement = jsonElement.TryGetProperty(property, out var innerContent)
+                jsonElement = jsonElement.ValueKind == JsonValueKind.Object && jsonElement.TryGetProperty(property, out var innerContent)
                     ? innerContent
                     : default(JsonElement);
 
@@ -273,11 +276,12 @@ public partial class Atlas : BaseView, IAsyncDisposable
             : jsonElement.ToString();
     }
 
-    protected override ValueTask DisposeAsync(bool disposing)
+    protected override async ValueTask DisposeAsync(bool disposing)
     {
-        _disposable?.DisposeAsync();
+        if (_disposable != null)
+            await _disposable.DisposeAsync();
 
-        return base.DisposeAsync(disposing);
+        await base.DisposeAsync(disposing);
     }
 
     async ValueTask IAsyncDisposable.DisposeAsync()

@@ -39,7 +39,7 @@ public class GT : BaseView, IAsyncDisposable
             __builder.AddAttribute(4, "src", Source);
             __builder.AddAttribute(5, "id", "bcsportsbookiframe");
             __builder.AddAttribute(6, "scrolling", "yes");
-            __builder.AddAttribute(7, "arginwidth", "0");
+            __builder.AddAttribute(7, "marginwidth", "0");
             __builder.AddAttribute(8, "marginheight", "0");
             __builder.AddAttribute(9, "vspace", "0");
             __builder.AddAttribute(10, "hspace", "0");

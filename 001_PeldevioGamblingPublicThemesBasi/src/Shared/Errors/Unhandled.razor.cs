@@ -20,15 +20,16 @@ public class Unhandled : BaseErrorPage
     protected override async Task OnInitializedAsync()
     {
         var title = "Internal error";
+        // Converted before the content loads, so a failed load still shows the error.
+        if (Exception != null)
+        {
+            (Message, Details) = ExceptionToErrorInfoConverter.Convert(Exception);
+        }
+
         try
         {
             var content = await PageLoader.LoadContentAsync<ErrorContentDto>("InternalErrorContent");
             title = content?.Title;
-
-            if (Exception != null)
-            {
-                (Message, Details) = ExceptionToErrorInfoConverter.Convert(Exception);
-            }
 
             // A record whose Id is the default value counts as not found, so the fallback text
             // below is used instead of an empty region.

@@ -102,8 +102,14 @@ public class EzugiPage : BasePage, IAsyncDisposable
             // The listener is attached one second after the frame reports it has loaded. Messages
             // posted during that second are not seen.
             await Task.Delay(1000);
+            // A page left within that second is disposed already and attaches no listener.
+            if (TokenSource.IsCancellationRequested)
+                return;
             window = await JsRuntime.Window();
-            // The subscription is kept so disposal can detach the listener.
+            // The subscription is kept so disposal can detach the listener; a frame that loads again
+            // detaches the previous one first.
+            if (_disposable != null)
+                await _disposable.DisposeAsync();
             _disposable = await window.OnMessage<JsonElement>(async payload =>
             {
                 try
@@ -153,7 +159,8 @@ public class EzugiPage : BasePage, IAsyncDisposable
             await JSRunner.RemoveClassAsync(".main-layout", "hide-footer");
         }
 
-        _disposable?.DisposeAsync();
+        if (_disposable != null)
+            await _disposable.DisposeAsync();
         await base.DisposeAsync(disposing);
     }
 }
