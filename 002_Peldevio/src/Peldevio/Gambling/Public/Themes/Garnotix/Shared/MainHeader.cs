@@ -109,7 +109,7 @@ public class MainHeader : BaseTemplateView
         }
         catch (Exception ex)
         {
-            Logger.LogingException(ex);
+            await HandleErrorAsync(ex);
         }
     }
 

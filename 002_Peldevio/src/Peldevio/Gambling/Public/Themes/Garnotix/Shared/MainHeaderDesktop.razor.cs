@@ -164,12 +164,13 @@ public sealed class MainHeaderDesktop : BaseTemplateView
         }
         catch (Exception e)
         {
-            Console.WriteLine(e.Message);
+            await HandleErrorAsync(e);
         }
         finally
         {
-            // The drawer flag is cleared whether or not sign-out succeeded.
-            sidebarIsOpen = false;
+            // The drawer flag, and the store's copy of it, is cleared whether or not sign-out
+            // succeeded.
+            AppStore.ShowSidebar.Value = sidebarIsOpen = false;
         }
     }
     
@@ -258,9 +259,10 @@ public sealed class MainHeaderDesktop : BaseTemplateView
         __builder.AddAttribute(52, "Fixed", TypeCheck<bool>(true));
         __builder.AddAttribute(53, "Variant", TypeCheck<DrawerVariant>(DrawerVariant.Temporary));
         __builder.AddAttribute(54, "Open", TypeCheck<bool>(sidebarIsOpen));
-        // When the drawer closes itself, the local flag is updated through this callback.
+        // When the drawer closes itself, the local flag and the store's copy are updated through
+        // this callback.
         __builder.AddAttribute(55, "OpenChanged", TypeCheck<EventCallback<bool>>(
-            EventCallback.Factory.Create<bool>(this, value => sidebarIsOpen = value)));
+            EventCallback.Factory.Create<bool>(this, value => AppStore.ShowSidebar.Value = sidebarIsOpen = value)));
         __builder.AddAttribute(56, "ChildContent", (RenderFragment)RenderDrawer);
         __builder.CloseComponent();
     }

@@ -132,7 +132,7 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
                         Logger.LogingException(ex);
                         return default;
                     }
-                }) ?? new NavigationDto();
+                });
             
             if (data != null)
             {
