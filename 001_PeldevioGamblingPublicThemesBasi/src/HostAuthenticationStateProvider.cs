@@ -50,10 +50,10 @@ public class HostAuthenticationStateProvider : AuthenticationStateProvider, IHos
 
     private async Task<ClaimsPrincipal> GetUser()
     {
-        var webAssemblyCachedApplicationConfigurationDto = await _webAssemblyCached.GetAsync();
+        var configuration = await _webAssemblyCached.GetAsync();
         // The application configuration's flag is checked first; when it says not authenticated
         // the token is never read.
-        if (webAssemblyCachedApplicationConfigurationDto.CurrentUser.IsAuthenticated == false)
+        if (configuration.CurrentUser.IsAuthenticated == false)
         {
             return new ClaimsPrincipal(new ClaimsIdentity());
         }
@@ -100,8 +100,7 @@ public class HostAuthenticationStateProvider : AuthenticationStateProvider, IHos
             return _cachedUser;
         }
 
-        var claimsPrincipal = await GetAuthenticatedUser();
-        _cachedUser = claimsPrincipal;
+        _cachedUser = await GetAuthenticatedUser();
         _userLastCheck = now;
 
         return _cachedUser;

@@ -14,82 +14,82 @@ public class MediaHelper
     /// <summary>
     /// Returns null when the block, its body or its media is missing.
     /// </summary>
-    public string ResizeImage(global::Peldevio.Gambling.Cms.Blocks.ImageBlockDto block, int width)
+    public string ResizeImage(ImageBlockDto block, int width)
     {
         if (block == null || block.Body == null || block.Body.Media == null)
         {
             return null;
         }
 
-        int? num;
-        if (block.Aspect.Value == global::Peldevio.Gambling.Cms.Blocks.ImageAspect.Aspect1_2)
+        int? height;
+        if (block.Aspect.Value == ImageAspect.Aspect1_2)
         {
             // Integer division truncates: a width of 1000 gives a height of 666.
-            num = Convert.ToInt32((width * 2) / 3);
+            height = width * 2 / 3;
         }
-        else if (block.Aspect.Value == global::Peldevio.Gambling.Cms.Blocks.ImageAspect.Aspect2_1)
+        else if (block.Aspect.Value == ImageAspect.Aspect2_1)
         {
-            num = Convert.ToInt32((width * 3) / 2);
+            height = width * 3 / 2;
         }
-        else if (block.Aspect.Value == global::Peldevio.Gambling.Cms.Blocks.ImageAspect.Aspect16_9)
+        else if (block.Aspect.Value == ImageAspect.Aspect16_9)
         {
             // A width of 1000 gives 9000 / 16 = 562, the .5 dropped.
-            num = Convert.ToInt32((width * 9) / 16);
+            height = width * 9 / 16;
         }
-        else if (block.Aspect.Value == global::Peldevio.Gambling.Cms.Blocks.ImageAspect.Aspect1_1)
+        else if (block.Aspect.Value == ImageAspect.Aspect1_1)
         {
-            num = width;
+            height = width;
         }
         else
         {
             // With no matching aspect the height stays null, so Flurl leaves it out and only width
             // is sent.
-            num = default(int?);
+            height = null;
         }
 
         return Flurl.Url.Parse(block.Body.Media.PublicUrl).SetQueryParams(new
         {
             width = width,
-            height = num
+            height = height
         });
     }
 
     /// <summary>
     /// Same aspect rules as the image block overload; change both together.
     /// </summary>
-    public string ResizeImage(global::Peldevio.Gambling.Cms.Blocks.BannerBlockDto block, int width)
+    public string ResizeImage(BannerBlockDto block, int width)
     {
         if (block == null || block.Body == null || block.Body.Media == null)
         {
             return null;
         }
 
-        int? num;
-        if (block.Aspect.Value == global::Peldevio.Gambling.Cms.Blocks.ImageAspect.Aspect1_2)
+        int? height;
+        if (block.Aspect.Value == ImageAspect.Aspect1_2)
         {
-            num = Convert.ToInt32((width * 2) / 3);
+            height = width * 2 / 3;
         }
-        else if (block.Aspect.Value == global::Peldevio.Gambling.Cms.Blocks.ImageAspect.Aspect2_1)
+        else if (block.Aspect.Value == ImageAspect.Aspect2_1)
         {
-            num = Convert.ToInt32((width * 3) / 2);
+            height = width * 3 / 2;
         }
-        else if (block.Aspect.Value == global::Peldevio.Gambling.Cms.Blocks.ImageAspect.Aspect16_9)
+        else if (block.Aspect.Value == ImageAspect.Aspect16_9)
         {
-            num = Convert.ToInt32((width * 9) / 16);
+            height = width * 9 / 16;
         }
-        else if (block.Aspect.Value == global::Peldevio.Gambling.Cms.Blocks.ImageAspect.Aspect1_1)
+        else if (block.Aspect.Value == ImageAspect.Aspect1_1)
         {
-            num = width;
+            height = width;
         }
         else
         {
-            num = default(int?);
+            height = null;
         }
 
         return Flurl.Url.Parse(block.Body.Media.PublicUrl).SetQueryParams(new
         {
             width = width,
-            height = num
+            height = height
         });
     }
 }

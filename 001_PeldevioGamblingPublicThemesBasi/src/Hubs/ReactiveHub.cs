@@ -76,7 +76,7 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Hubs
             }
         }
 
-        #region Private Methodds
+        #region Private Methods
         private async Task<string> GetAccessTokenFromAccessTokenProviderOrNullAsync()
         {
             // The cast requires the registered provider to be the concrete

@@ -29,21 +29,21 @@ public class MainMenuContributor : IMenuContributor
 
         // Each top-level item passes the icon's SVG viewBox as the last argument, so all icons
         // share a 37 by 36 drawing area.
-        context.Menu.AddItem(new ApplicationMenuItem("Gambling.Sports", L["Sports"], "sportsbook",
+        context.Menu.AddItem(new ApplicationMenuItem(GamblingMenus.Main.Sports, L["Sports"], "sportsbook",
                 GamblingIcons.Sports, 1000, null, null, "0 0 37 36"))
-            .AddItem(new ApplicationMenuItem("Gambling.Casino", L["Casino"], "casino",
+            .AddItem(new ApplicationMenuItem(GamblingMenus.Main.Casino, L["Casino"], "casino",
                 GamblingIcons.Casino, 1000, null, null, "0 0 37 36"))
-            .AddItem(new ApplicationMenuItem("Gambling.LiveCasino", L["LiveCasino"],
+            .AddItem(new ApplicationMenuItem(GamblingMenus.Main.LiveCasino, L["LiveCasino"],
                 "live-casino", GamblingIcons.LiveCasino, 1000, null, null, "0 0 37 36"))
             .AddItem(
-                new ApplicationMenuItem("Gambling.LiveGames", L["LiveGames"], "", GamblingIcons.Jackpot, 1000, null, null, "0 0 37 36")
-                    .AddItem(new ApplicationMenuItem("Gambling.TvBet", L["TvBet"], "casino/tvbet",
+                new ApplicationMenuItem(GamblingMenus.Main.LiveGames, L["LiveGames"], "", GamblingIcons.Jackpot, 1000, null, null, "0 0 37 36")
+                    .AddItem(new ApplicationMenuItem(GamblingMenus.Main.TvBet, L["TvBet"], "casino/tvbet",
                         $"<svg class=\"w-6 h-6 shrink-0\" role=\"img\"><use href=\"{IAppStore.GamingProviders["TVBet"]}\"></use></svg>".ToRenderFragment()))
-                    .AddItem(new ApplicationMenuItem("Gambling.Bingo", L["LiveGames"], "casino/livegamesio",
+                    .AddItem(new ApplicationMenuItem(GamblingMenus.Main.Bingo, L["LiveGames"], "casino/livegamesio",
                         $"<svg class=\"w-6 h-6 shrink-0\" role=\"img\"><use href=\"{IAppStore.GamingProviders["LiveGames"]}\"></use></svg>".ToRenderFragment()))
-                    .AddItem(new ApplicationMenuItem("Gambling.Luckit", L["Luckit"], "casino/luckit",
+                    .AddItem(new ApplicationMenuItem(GamblingMenus.Main.Luckit, L["Luckit"], "casino/luckit",
                         $"<svg class=\"w-6 h-6 shrink-0\" role=\"img\"><use href=\"{IAppStore.GamingProviders["Luckit"]}\"></use></svg>".ToRenderFragment())))
-            .AddItem(new ApplicationMenuItem("Gambling.Promotions", L["Promotions"], "promotions", GamblingIcons.Promotion, 1000, null, null, "0 0 37 36"));
+            .AddItem(new ApplicationMenuItem(GamblingMenus.Main.Promotions, L["Promotions"], "promotions", GamblingIcons.Promotion, 1000, null, null, "0 0 37 36"));
     }
 
     private Task ConfigureUserMenuAsync(MenuConfigurationContext context)
@@ -52,19 +52,19 @@ public class MainMenuContributor : IMenuContributor
 
         // Every account entry requires an authenticated player, so signed-out visitors see none of
         // them.
-        context.Menu.AddItem(new ApplicationMenuItem("Gambling.Account", L["PersonalInfo"], "profile/account",
+        context.Menu.AddItem(new ApplicationMenuItem(GamblingMenus.User.Account, L["PersonalInfo"], "profile/account",
                 "fas fa-user", 1000, null, null, "").RequireAuthenticated())
-            .AddItem(new ApplicationMenuItem("Gambling.ReferToFriend", L["ReferToFriend"], "profile/refer-friends",
+            .AddItem(new ApplicationMenuItem(GamblingMenus.User.ReferToFriend, L["ReferToFriend"], "profile/refer-friends",
                 "fa-solid fa-user-group", 1000, null, null, "").RequireAuthenticated())
-            .AddItem(new ApplicationMenuItem("Gambling.ChangePassword", L["ChangePassword"], "profile/change-password",
+            .AddItem(new ApplicationMenuItem(GamblingMenus.User.ChangePassword, L["ChangePassword"], "profile/change-password",
                 "fas fa-lock", 1000, null, null, "").RequireAuthenticated())
-            .AddItem(new ApplicationMenuItem("Gambling.GameHistory", L["GameHistory"], "profile/game-history",
+            .AddItem(new ApplicationMenuItem(GamblingMenus.User.GameHistory, L["GameHistory"], "profile/game-history",
                 "fa-solid fa-clock-rotate-left", 1000, null, null, "").RequireAuthenticated())
-            .AddItem(new ApplicationMenuItem("Gambling.Transactions", L["Transactions"], "profile/banking-history",
+            .AddItem(new ApplicationMenuItem(GamblingMenus.User.Transactions, L["Transactions"], "profile/banking-history",
                 "fas fa-credit-card", 1000, null, null, "").RequireAuthenticated())
-            .AddItem(new ApplicationMenuItem("Gambling.Bonuses", L["MyBonuses"], "profile/bonus-history",
+            .AddItem(new ApplicationMenuItem(GamblingMenus.User.Bonuses, L["MyBonuses"], "profile/bonus-history",
                 "fas fa-gift", 1000, null, null, "").RequireAuthenticated())
-            .AddItem(new ApplicationMenuItem("Gambling.Limits", L["Limits"], "profile/limits", "fas fa-coins", 1000, null, null, "")
+            .AddItem(new ApplicationMenuItem(GamblingMenus.User.Limits, L["Limits"], "profile/limits", "fas fa-coins", 1000, null, null, "")
                 {
                     Visible = () => false
                 }.RequireAuthenticated());

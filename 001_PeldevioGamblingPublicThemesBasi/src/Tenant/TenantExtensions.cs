@@ -6,17 +6,17 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Tenant
 {
     public static class TenantExtensions
     {
-        public static string GetTitle(this ICurrentTenant tenent)
+        public static string GetTitle(this ICurrentTenant tenant)
         {
             // Falls back to the tenant name when no "Title" value is set, so a title is always
             // returned.
-            return tenent.Values.GetOrDefault("Title", tenent.Name);
+            return tenant.Values.GetOrDefault("Title", tenant.Name);
         }
 
-        public static string GetDescription(this ICurrentTenant tenent)
+        public static string GetDescription(this ICurrentTenant tenant)
         {
             // Returns null when no "Description" value is set.
-            return tenent.Values.GetOrDefault("Description", null);
+            return tenant.Values.GetOrDefault("Description", null);
         }
     }
 }

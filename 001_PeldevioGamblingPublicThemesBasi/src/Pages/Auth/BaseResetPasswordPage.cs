@@ -22,21 +22,19 @@ public class BaseResetPasswordPage : BasePage
 
     protected ResetPasswordDto ResetPasswordInput { get; set; } = default!;
 
-    protected readonly AsyncReactiveCommand ResetPasswrodCommand;
+    protected readonly AsyncReactiveCommand ResetPasswordCommand;
 
     public BaseResetPasswordPage()
     {
         // The command's handler uses TokenSource's token, so the request and the delay below stop
         // together.
-        ResetPasswrodCommand = new AsyncReactiveCommand()
+        ResetPasswordCommand = new AsyncReactiveCommand()
             .WithSubscribe(async () => await OnSubmit(TokenSource.Token))
             .DisposeWith(this);
     }
 
     protected override void OnInitialized()
     {
-        Navigation.CurrentUrl.QueryParams.FirstOrDefault("UserId");
-
         // Built once from the query values at initialization, so the form edits this instance.
         // UserId and ResetToken may be null here.
         ResetPasswordInput = new ResetPasswordDto(UserId, ResetToken);

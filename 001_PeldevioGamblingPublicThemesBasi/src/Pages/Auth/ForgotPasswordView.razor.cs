@@ -20,11 +20,11 @@ public partial class ForgotPasswordView : ModalView
     protected SendPasswordResetCodeDto ForgotPasswordInput { get; } =
         new SendPasswordResetCodeDto(String.Empty);
 
-    protected readonly AsyncReactiveCommand ResetPasswrodCommand;
+    protected readonly AsyncReactiveCommand ResetPasswordCommand;
 
     public ForgotPasswordView()
     {
-        ResetPasswrodCommand = new AsyncReactiveCommand()
+        ResetPasswordCommand = new AsyncReactiveCommand()
             .WithSubscribe(async () => await OnSubmit(TokenSource.Token))
             .DisposeWith(this);
     }

@@ -60,11 +60,11 @@ public partial class FillProfileModal : ModalView
         {
             // Countries is only used to fill the phone-code and country lists; it is cleared on
             // the copy sent to update-profile, while ProfileInput keeps it for the dropdowns.
-            var response = new UpdateCustomerDto(ProfileInput with { Countries = null });
+            var request = new UpdateCustomerDto(ProfileInput with { Countries = null });
 
             _ = await Http
                 .Request("customers/update-profile", "Api")
-                .PostJsonAsync(response)
+                .PostJsonAsync(request)
                 .ReceiveJson<bool>();
 
             // The user is refreshed before the dialog closes, so whatever reacts to the close

@@ -80,12 +80,12 @@ public class AnindaPaymentView : BasePaymentView<Aninda>
         
         try
         {
-            var data = new
+            var query = new
             {
                 Value = Input.Form.AccountNumber
             };
 
-            var url = new
+            var body = new
             {
                 Gateway = PaymentMethod.Gateway,
                 Name = PaymentMethod.Name,
@@ -97,8 +97,8 @@ public class AnindaPaymentView : BasePaymentView<Aninda>
             var result = await Http
                 .Request("payments/gateway", "Api")
                 .AppendPathSegment(Action.ToString().ToLowerInvariant())
-                .SetQueryParams(data)
-                .PostJsonAsync(url, cancellationToken: TokenSource.Token).ReceiveJson<PaymentClientResult>();
+                .SetQueryParams(query)
+                .PostJsonAsync(body, cancellationToken: TokenSource.Token).ReceiveJson<PaymentClientResult>();
 
             // A cancellation that arrives after the response still throws here. It skips
             // navigation, refresh and closing, and ends in the catch block.
