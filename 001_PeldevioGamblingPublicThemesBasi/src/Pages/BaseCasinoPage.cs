@@ -69,9 +69,7 @@ public abstract class BaseCasinoPage : BasePage
 
     protected override async Task OnFirstPrerenderAsync()
     {
-        var cdnUrl = await SettingProvider.GetOrNullAsync("CdnUrl");
-
-        CdnUrl = cdnUrl!;
+        CdnUrl = (await SettingProvider.GetOrNullAsync("CdnUrl"))!;
 
         // The endpoint depends on the gateway type: more than one flag set uses "all-casino",
         // otherwise Casino uses "casino" and anything else "live-casino".
@@ -110,9 +108,7 @@ public abstract class BaseCasinoPage : BasePage
 
     protected override async Task OnInitAsync()
     {
-        var cdnUrl = await SettingProvider.GetOrNullAsync("CdnUrl");
-
-        CdnUrl = cdnUrl!;
+        CdnUrl = (await SettingProvider.GetOrNullAsync("CdnUrl"))!;
 
         await base.OnInitAsync();
         // Fills AppStore.CasinoDescriptor; the subscription below rebuilds Games and the category
@@ -155,13 +151,11 @@ public abstract class BaseCasinoPage : BasePage
 
         // Providers are grouped case-insensitively, keeping the first spelling seen, so "NetEnt"
         // and "netent" become one entry paired with its snake-case form.
-        var newP = Games.Where(w => w.ProviderTitle is not null)
-                        .GroupBy(g => g.ProviderTitle.ToLowerInvariant())
-                        .Select(s => (s.First().ProviderTitle.ToSnakeCase(), s.First().ProviderTitle))
-                        .OrderBy(s => s)
-                        .ToList();
-
-        Providers.AddRange(newP);
+        Providers.AddRange(Games.Where(w => w.ProviderTitle is not null)
+                                .GroupBy(g => g.ProviderTitle.ToLowerInvariant())
+                                .Select(s => (s.First().ProviderTitle.ToSnakeCase(), s.First().ProviderTitle))
+                                .OrderBy(s => s)
+                                .ToList());
 
         if (isRefreshed)
         {
@@ -172,15 +166,15 @@ public abstract class BaseCasinoPage : BasePage
 
             // Categories are upper-cased before Distinct, so "slot" and "Slot" merge into "SLOT";
             // the "Slot" preselection below still matches because it compares ignoring case.
-            var newC = Games.SelectMany(s => s.Categories)
-                            .Select(s => s.ToUpperInvariant())
-                            .Distinct()
-                            .OrderBy(o => o)
-                            .ToList();
+            var categories = Games.SelectMany(s => s.Categories)
+                                  .Select(s => s.ToUpperInvariant())
+                                  .Distinct()
+                                  .OrderBy(o => o)
+                                  .ToList();
 
-            Categories.AddRange(newC);
+            Categories.AddRange(categories);
 
-            if (SelectedCategories.Value.Count == 0) SelectedCategories.Value.AddRange(newC.Where(w => w.OrdinalEquals("Slot", true)!));
+            if (SelectedCategories.Value.Count == 0) SelectedCategories.Value.AddRange(categories.Where(w => w.OrdinalEquals("Slot", true)!));
         }
 
         await LoadMoreAsync(false);

@@ -32,13 +32,11 @@ public abstract class BasePromotionsPage : BasePage
 
         // The list is cached in StateService by DTO name, so a later load reuses it instead of
         // calling the API again.
-        var bonuses = await StateService.GetOrAddValue(nameof(PromotionListDto)
+        Bonuses = await StateService.GetOrAddValue(nameof(PromotionListDto)
                                                      , async () => (await Http.Request("bonuses", "Api").GetJsonAsync<PromotionListDto>(HttpCompletionOption
                                                                                                                                             .ResponseContentRead,
                                                                                                                                         TokenSource.Token))
                                                           .Bonuses);
-
-        Bonuses = bonuses;
     }
 
     private void GoToPromotion(BonusTemplateDto promo) => Navigation.NavigateTo($"promotion/{promo.Id}");

@@ -28,9 +28,7 @@ public class BetGamesPage : BasePage
     {
         await base.OnInitAsync();
 
-        var page = await PageLoader.LoadPageAsync<StandardPageDto>();
-
-        Page = page;
+        Page = await PageLoader.LoadPageAsync<StandardPageDto>();
     }
 
     private async Task FrameLoaded(GameInfo game)
@@ -45,8 +43,6 @@ public class BetGamesPage : BasePage
         {
             await this.HandleErrorAsync(e);
         }
-
-        await Task.CompletedTask;
     }
 
     /// <summary>

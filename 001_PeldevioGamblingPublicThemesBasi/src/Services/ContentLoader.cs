@@ -233,14 +233,12 @@ public sealed class ContentLoader : IContentLoader
 
 		async Task<TContentType> GetAsync()
 		{
-			var content = await StateService.GetOrAddValue(typeof(TContentType).Name,
-				() => GetContentAsync2<TContentType>(typeId, cancellationToken));
-
-			return content;
+			return await StateService.GetOrAddValue(typeof(TContentType).Name,
+				() => GetContentAsync<TContentType>(typeId, cancellationToken));
 		}
 	}
 
-	private async Task<TContentType> GetContentAsync2<TContentType>(string typeId, CancellationToken cancellationToken)
+	private async Task<TContentType> GetContentAsync<TContentType>(string typeId, CancellationToken cancellationToken)
 		where TContentType : GenericContentDto, new()
 	{
 		TContentType error;

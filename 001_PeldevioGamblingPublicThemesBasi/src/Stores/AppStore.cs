@@ -138,10 +138,8 @@ namespace Peldevio.Gambling.Public.Themes.Basic.Stores
             {
                 try
                 {
-                    var result = await _http.Request("gaming/gateway/all-casino", "Api")
+                    return await _http.Request("gaming/gateway/all-casino", "Api")
                     .GetJsonAsync<GamesDescriptor>(cancellationToken: cancellationToken);
-
-                    return result;
                 }
                 catch (Exception ex)
                 {

@@ -118,7 +118,7 @@ public class RegisterView : ModalView
 
 			dialog.OpenComponent<FormValidations>(8);
 			dialog.AddAttribute(9, "class", "w-full flex flex-col gap-3");
-			dialog.AddAttribute(10, "Model", (object)RegisterInput);
+			dialog.AddAttribute(10, "Model", RegisterInput);
 			// Submission only reaches the command after the model passes validation.
 			dialog.AddAttribute(11, "OnValidSubmit", EventCallback.Factory.Create(this, async () => await RegisterCommand.ExecuteAsync()));
 			dialog.AddAttribute(12, "ChildContent", (RenderFragment)(form =>

@@ -64,7 +64,7 @@ public partial class SignInView
             Navigation.CurrentUrl.QueryParams.TryGetFirst("returnUrl", out var returnUrl);
 
             var result =
-                await AuthService.SignInAsync(LoginInput, returnUrl?.ToString() ?? null, cancellationToken);
+                await AuthService.SignInAsync(LoginInput, returnUrl?.ToString(), cancellationToken);
 
             // Verification is checked before the token, because a sign-in that needs SMS
             // confirmation carries no access token yet.

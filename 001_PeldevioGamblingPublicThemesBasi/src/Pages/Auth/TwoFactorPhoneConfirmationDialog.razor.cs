@@ -54,13 +54,13 @@ public partial class TwoFactorPhoneConfirmationDialog : ModalView
             {
                 // Only the returnUrl value is used; when the query has none, null is passed and
                 // the server decides where to go.
-                var isRemeber = Navigation.CurrentUrl.QueryParams.TryGetFirst("returnUrl", out var returnUrl);
+                Navigation.CurrentUrl.QueryParams.TryGetFirst("returnUrl", out var returnUrl);
                 LoginStateResultDto loginState = await AuthService.LoginWithTwoFactorInAsync(new LoginTwoFactorDto()
                 {
                     Password = this.Password,
                     UserNameOrEmailAddress = this.UserNameOrEmailAddress,
                     Code = this.Code
-                }, returnUrl!=null? returnUrl.ToString():null);
+                }, returnUrl?.ToString());
                 // A missing token is treated as a failed login so the same alert path handles it.
                 if (string.IsNullOrEmpty(loginState?.AccessToken))
                 {

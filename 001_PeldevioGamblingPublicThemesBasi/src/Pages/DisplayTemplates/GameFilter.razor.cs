@@ -47,8 +47,7 @@ public class GameFilter : BaseComponent
             }).DisposeWith(this);
 
 
-        var response = await SettingProvider.GetOrNullAsync("CdnUrl");
-        Cdn = response;
+        Cdn = await SettingProvider.GetOrNullAsync("CdnUrl");
 
 
         await base.OnInitializedAsync();

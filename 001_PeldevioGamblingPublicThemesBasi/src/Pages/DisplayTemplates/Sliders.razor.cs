@@ -55,7 +55,7 @@ public abstract class Sliders : BaseView
     protected virtual async Task LoadSlidersAsync()
     {
         // The state key includes Kind, so each slider gets the list of its own Kind.
-        var response = await StateService.GetOrAddValue($"PromotionListDto/{Kind ?? BonusKind.All}", async () =>
+        Bonuses = await StateService.GetOrAddValue($"PromotionListDto/{Kind ?? BonusKind.All}", async () =>
         {
             var result = await Http
                 .Request("bonuses")
@@ -68,8 +68,6 @@ public abstract class Sliders : BaseView
 
             return result.Bonuses;
         });
-
-        Bonuses = response;
     }
 
     protected async Task OpenDeposit()

@@ -39,8 +39,7 @@ public class PaymentModal : ModalView
     {
         // CdnUrl must be loaded before LoadAsync, because LoadAsync prefixes every icon with it; a
         // null setting leaves paths like "/img/x.png".
-        var response = await SettingProvider.GetOrNullAsync("CdnUrl");
-        CdnUrl = response;
+        CdnUrl = await SettingProvider.GetOrNullAsync("CdnUrl");
 
         await LoadAsync();
         await base.OnInitAsync();
@@ -77,8 +76,6 @@ public class PaymentModal : ModalView
 
     private async Task OpenPaymentAsync(PaymentGatewayMethod request)
     {
-        await Task.CompletedTask;
-
         // Matching is by Name only; with duplicate names the first entry wins.
         var selectedPaymentMethod = Payments.FirstOrDefault(w => w.Name == request.Name);
 

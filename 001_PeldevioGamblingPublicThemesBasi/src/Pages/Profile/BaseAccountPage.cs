@@ -49,12 +49,10 @@ public abstract class BaseAccountPage : BasePage
     {
         // The profile is cached in StateService under the type name, so later loads return the
         // cached copy rather than calling get-profile again.
-        var profile = await StateService.GetOrAddValue(nameof(ProfileDto), async () =>
+        ProfileInput = await StateService.GetOrAddValue(nameof(ProfileDto), async () =>
         {
             return await Http.Request("customers/get-profile").GetJsonAsync<ProfileDto>(cancellationToken: TokenSource.Token);
         });
-
-        ProfileInput = profile;
     }
 
     private async Task SaveExclusionAsync()

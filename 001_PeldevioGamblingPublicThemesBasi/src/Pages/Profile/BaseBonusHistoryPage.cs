@@ -46,12 +46,10 @@ public abstract class BaseBonusHistoryPage : BasePage
     {
         // The cache key does not include the page number, so once a page is cached, other pages
         // may return the same cached result.
-        var result = await StateService.GetOrAddValue(nameof(BonusHistoryDto), async () => await Http
+        History = await StateService.GetOrAddValue(nameof(BonusHistoryDto), async () => await Http
            .Request("bonus-history")
            .AppendPathSegment(_currentPage)
            .GetJsonAsync<BonusHistoryDto>(cancellationToken: TokenSource.Token));
-
-       History = result;
     }
 
     protected async Task OnPageChanged(int page)

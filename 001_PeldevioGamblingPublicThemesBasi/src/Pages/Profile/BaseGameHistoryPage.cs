@@ -32,15 +32,13 @@ public abstract class BaseGameHistoryPage : BasePage
     private async Task LoadAsync()
     {
         // Cached by type name only, so the page number is not part of the key.
-        var result = await StateService.GetOrAddValue(nameof(GameHistoryDto), async () =>
+        History = await StateService.GetOrAddValue(nameof(GameHistoryDto), async () =>
         {
             return await Http
                 .Request("game-history")
                 .AppendPathSegment(_currentPage)
                 .GetJsonAsync<GameHistoryDto>(cancellationToken: TokenSource.Token);
         });
-
-        History = result;
     }
 
     protected async Task OnPageChanged(int page)

@@ -55,12 +55,10 @@ public abstract class BaseReferToFriendPage : BasePage
         try
         {
             // Errors are handled here rather than by the caller, so page changes never throw.
-            var result = await StateService.GetOrAddValue(nameof(ReferToFriendDto), async () => await Http
+            Friends = await StateService.GetOrAddValue(nameof(ReferToFriendDto), async () => await Http
                 .Request("customers/get-friends")
                 .AppendPathSegment(_currentPage)
                 .GetJsonAsync<ReferToFriendDto>(cancellationToken: TokenSource.Token));
-
-            Friends = result;
         }
         catch (Exception e)
         {

@@ -20,9 +20,7 @@ public abstract class BaseTransactionHistoryPage : BasePage
     protected override async Task OnInitAsync()
     {
         // CdnUrl must be set before LoadAsync, since the icon paths are built from it.
-        var cdn = await SettingProvider.GetOrNullAsync("CdnUrl");
-
-        CdnUrl = cdn;
+        CdnUrl = await SettingProvider.GetOrNullAsync("CdnUrl");
         await LoadAsync();
 
         await base.OnInitAsync();
@@ -34,7 +32,7 @@ public abstract class BaseTransactionHistoryPage : BasePage
 
         try
         {
-            var result = await StateService.GetOrAddValue(nameof(TransactionHistoryDto), async () =>
+            History = await StateService.GetOrAddValue(nameof(TransactionHistoryDto), async () =>
            {
                var transaction = await Http
                    .Request("transaction-history")
@@ -51,9 +49,6 @@ public abstract class BaseTransactionHistoryPage : BasePage
 
                return transaction;
            });
-
-            History = result;
-            
         }
         catch (Exception e)
         {

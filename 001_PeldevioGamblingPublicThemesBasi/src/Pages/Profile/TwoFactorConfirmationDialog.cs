@@ -49,7 +49,7 @@ public class TwoFactorConfirmationDialog : BaseComponent
         __builder.AddAttribute(2, "ChildContent", (RenderFragment)(__builder2 =>
         {
             __builder2.OpenComponent<EditForm>(3);
-            __builder2.AddAttribute(4, "Model", ((Object)this));
+            __builder2.AddAttribute(4, "Model", this);
             __builder2.AddAttribute(5, "class", "grid gap-16");
             // The form model is the dialog itself, so validation messages bind to the Code
             // property.

@@ -33,7 +33,7 @@ public sealed class BlockWrapper : ComponentBase
 
         builder.OpenComponent<DynamicComponent>(0);
         builder.AddAttribute(1, "Type", Component);
-        builder.AddAttribute(2, "Parameters", (IDictionary<string, object>)new Dictionary<string, object> { ["Model"] = Model });
+        builder.AddAttribute(2, "Parameters", new Dictionary<string, object> { ["Model"] = Model });
         builder.CloseComponent();
     }
 }

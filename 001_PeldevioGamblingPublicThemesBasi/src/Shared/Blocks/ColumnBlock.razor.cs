@@ -48,7 +48,7 @@ public sealed class ColumnBlock : ComponentBase
             {
                 childBuilder.OpenComponent<DynamicComponent>(7);
                 childBuilder.AddAttribute(8, "Type", component);
-                childBuilder.AddAttribute(9, "Parameters", (IDictionary<string, object>)new Dictionary<string, object> { ["Model"] = item });
+                childBuilder.AddAttribute(9, "Parameters", new Dictionary<string, object> { ["Model"] = item });
                 childBuilder.SetKey(item.Id);
                 childBuilder.CloseComponent();
             }));

@@ -33,7 +33,7 @@ public sealed class ContentBlock : ComponentBase
         builder.OpenComponent<DynamicComponent>(0);
         builder.AddAttribute(1, "Type", Component);
         // The child receives the embedded content as its Model, not this block.
-        builder.AddAttribute(2, "Parameters", (IDictionary<string, object>)new Dictionary<string, object> { ["Model"] = Model.Body.Content });
+        builder.AddAttribute(2, "Parameters", new Dictionary<string, object> { ["Model"] = Model.Body.Content });
         builder.CloseComponent();
     }
 }

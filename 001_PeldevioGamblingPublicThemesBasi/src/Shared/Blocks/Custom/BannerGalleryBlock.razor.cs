@@ -43,8 +43,7 @@ public sealed class BannerGalleryBlock : BaseDomComponent
         }).DisposeWith(this);
 
         // Items is filled only here, so the slides come from the Model present at init.
-        var items = Model.Items;
-        Items.AddRange(items);
+        Items.AddRange(Model.Items);
     }
 
     /// <summary>
@@ -52,7 +51,7 @@ public sealed class BannerGalleryBlock : BaseDomComponent
     /// UrlHelper.
     /// </summary>
     private string ImageSource(ImageBlockDto block)
-        => (string)UrlHelper.ToImageUrl(block.Body.Media.PublicUrl).SetQueryParams(new { width = 1920, height = 640 });
+        => UrlHelper.ToImageUrl(block.Body.Media.PublicUrl).SetQueryParams(new { width = 1920, height = 640 });
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
