@@ -55,7 +55,7 @@ public class App : ComponentBase, IDisposable
 
     private List<System.Reflection.Assembly> _lazyLoadedAssemblies = new();
 
-    private bool GoogleAnalycsEnabled;
+    private bool GoogleAnalyticsEnabled;
     
     /// <summary>
     /// Set on first render; it gates the connectivity display so that display is only built after
@@ -154,7 +154,7 @@ public class App : ComponentBase, IDisposable
         builder.CloseComponent();
 
         // The tracker is only added when both the flag and a tracking id are configured.
-        if (GoogleAnalycsEnabled)
+        if (GoogleAnalyticsEnabled)
         {
             builder.OpenComponent<NavigationTracker>(50);
             builder.CloseComponent();
@@ -204,7 +204,7 @@ public class App : ComponentBase, IDisposable
             .DisposeWith(_disposable);
 
         // Short-circuit: the tracking id is only looked up when analytics is enabled.
-        GoogleAnalycsEnabled = await SettingProvider.IsTrueAsync("GoogleAnalyticsEnabled") &&
+        GoogleAnalyticsEnabled = await SettingProvider.IsTrueAsync("GoogleAnalyticsEnabled") &&
             await SettingProvider.HasValueAsync("GoogleAnalyticsTrackingId");
 
 

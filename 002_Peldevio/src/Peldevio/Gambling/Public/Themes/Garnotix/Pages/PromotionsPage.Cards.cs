@@ -11,7 +11,7 @@ public partial class PromotionsPage
 	/// The CMS page's blocks, then the promotion cards: image, title and excerpt of each bonus, each
 	/// leading to its own page.
 	/// </summary>
-	private void wp(RenderTreeBuilder builder)
+	private void RenderPromotions(RenderTreeBuilder builder)
 	{
 		foreach (var block in Page?.Blocks ?? [])
 		{

@@ -23,7 +23,7 @@ public partial class PromotionsPage : BasePromotionsPage
 		builder.AddAttribute(7, "Initializing", Bonuses == null);
 		builder.AddAttribute(8, "Class", "min-h-screen container");
 		builder.AddAttribute(9, "Visible", IsLoading.Value);
-		builder.AddAttribute(10, "ChildContent", (RenderFragment)wp);
+		builder.AddAttribute(10, "ChildContent", (RenderFragment)RenderPromotions);
 		builder.CloseComponent();
 		builder.CloseElement();
 	}

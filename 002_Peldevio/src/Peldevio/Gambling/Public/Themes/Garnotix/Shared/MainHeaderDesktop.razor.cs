@@ -68,21 +68,21 @@ public sealed class MainHeaderDesktop : BaseTemplateView
             .OnScroll("window", new ScrollOptions { ReportRate = 100 })
             .Select(s => (int)s.FirstChildBoundingClientRect.Top * -1)
             .DistinctUntilChanged()
-            .Scan((previousChange: 0, val: 0), (previousChange, val) => (previousChange.val, val))
+            .Scan((previous: 0, current: 0), (last, offset) => (last.current, offset))
             .Subscribe(x =>
             {
                 // The header changes state only when the offset crosses 10 between two readings.
                 // Going from 15 to 4 un-fixes it, and going from 5 to 15 fixes it. A step that
                 // starts or ends exactly at 10 changes nothing, and neither does any step that
                 // stays on one side.
-                if (x.previousChange > 10 && x.val < 10)
+                if (x.previous > 10 && x.current < 10)
                 {
                     _affixed = false;
                     // Scroll events arrive from outside Blazor's own event handling, so the
                     // re-render is queued through InvokeAsync.
                     InvokeAsync(StateHasChanged);
                 }
-                else if (x.previousChange < 10 && x.val > 10)
+                else if (x.previous < 10 && x.current > 10)
                 {
                     _affixed = true;
                     InvokeAsync(StateHasChanged);
@@ -560,7 +560,7 @@ public sealed class MainHeaderDesktop : BaseTemplateView
             {
                 __builder.OpenComponent<DynamicComponent>(231);
                 __builder.AddAttribute(232, "Type", TypeCheck<Type>(menu.Component.AsT1));
-                __builder.AddAttribute(233, "Parameters", TypeCheck<IDictionary<string, object>>((IDictionary<string, object>) new Dictionary<string, object>()
+                __builder.AddAttribute(233, "Parameters", TypeCheck<IDictionary<string, object>>(new Dictionary<string, object>()
                 {
                     ["MenuItem"] = menu
                 }));
@@ -624,7 +624,7 @@ public sealed class MainHeaderDesktop : BaseTemplateView
             {
                 __builder2.OpenComponent<DynamicComponent>(255);
                 __builder2.AddAttribute(256, "Type", TypeCheck<Type>(menu.Component.AsT1));
-                __builder2.AddAttribute(257, "Parameters", TypeCheck<IDictionary<string, object>>((IDictionary<string, object>) new Dictionary<string, object>()
+                __builder2.AddAttribute(257, "Parameters", TypeCheck<IDictionary<string, object>>(new Dictionary<string, object>()
                 {
                     ["MenuItem"] = menu
                 }));

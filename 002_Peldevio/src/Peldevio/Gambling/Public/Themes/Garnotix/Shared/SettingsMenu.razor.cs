@@ -29,7 +29,7 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
         /// The main panel starts expanded and the profile panel collapsed. The toggle handlers then
         /// keep exactly one of them open.
         /// </summary>
-        private bool ToggMainMenu { get; set; } = true;
+        private bool ToggleMainMenu { get; set; } = true;
         private readonly RenderFragment _renderMenu;
 
         public SettingsMenu()
@@ -74,7 +74,7 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
                     __builder.AddMarkupContent(10, "\r\n        ");
                     __builder.OpenComponent<Icon>(11);
                     __builder.AddAttribute(12, "Class", "mr-2");
-                    __builder.AddAttribute(13, "Path", ToggMainMenu ? "fas fa-chevron-up" : "fas fa-chevron-down");
+                    __builder.AddAttribute(13, "Path", ToggleMainMenu ? "fas fa-chevron-up" : "fas fa-chevron-down");
                     __builder.CloseComponent();
 
                     #endregion
@@ -85,7 +85,7 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
 
                     #region <div></div>
 
-                    if (ToggMainMenu)
+                    if (ToggleMainMenu)
                     {
                         __builder.OpenElement(14, "div");
                         __builder.AddAttribute(15, "class", "flex flex-col text-white");
@@ -234,11 +234,11 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
 
         private void OnToggleMainMenu()
         {
-            ToggMainMenu = !ToggMainMenu;
+            ToggleMainMenu = !ToggleMainMenu;
             // The two panels are kept mutually exclusive: opening the main menu closes the profile
             // menu, and closing it opens the profile menu. From main open and profile closed, one
             // click gives main closed and profile open.
-            ToggleProfileMenu = !ToggMainMenu;
+            ToggleProfileMenu = !ToggleMainMenu;
         }
 
         private void OnToggleProfileMenu()
@@ -246,7 +246,7 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
             ToggleProfileMenu = !ToggleProfileMenu;
             // This mirrors OnToggleMainMenu, so exactly one of the two flags is true after either
             // toggle.
-            ToggMainMenu = !ToggleProfileMenu;
+            ToggleMainMenu = !ToggleProfileMenu;
         }
 
         private async Task LoadMenuAsync()
