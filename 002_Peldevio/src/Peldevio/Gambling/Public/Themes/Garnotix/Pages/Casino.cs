@@ -28,10 +28,9 @@ public class Casino : BaseCasinoPage
 
 	protected override async Task OnInitAsync()
 	{
-		var containers = await PageLoader.LoadPageAsync<StandardPageDto>();
 		// Assigning Page and rendering before the base initialization lets the banners show
 		// without waiting for it.
-		Page = containers;
+		Page = await PageLoader.LoadPageAsync<StandardPageDto>();
 		StateHasChanged();
 		await base.OnInitAsync();
 	}

@@ -64,10 +64,8 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
             {
                 try
                 {
-                    var sites = await Http.Request("sites/gambling", "Api")
+                    return await Http.Request("sites/gambling", "Api")
                         .GetJsonAsync<GamblingSiteDto>();
-
-                    return sites; 
                 }
                 catch (Exception ex)
                 {
@@ -122,10 +120,8 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Shared
                 {
                     try
                     {
-                        var navigation = await Http.Request("content/navigation", "Api")
+                        return await Http.Request("content/navigation", "Api")
                             .GetJsonAsync<NavigationDto>(cancellationToken: TokenSource.Token);
-
-                        return navigation;
                     }
                     catch (Exception ex)
                     {

@@ -62,9 +62,7 @@ public partial class Banners : Sliders
                 }
             }
 
-            var items = x.Blocks.OfType<Cms.Blocks.BannerGalleryBlockDto>().SelectMany(s => s.Items).OfType<Cms.Blocks.BannerBlockDto>().Select(s => s);
-
-            PageBanners.AddRange(items);
+            PageBanners.AddRange(x.Blocks.OfType<Cms.Blocks.BannerGalleryBlockDto>().SelectMany(s => s.Items).OfType<Cms.Blocks.BannerBlockDto>());
 
             // Bonus slides carry only an image; the title and description stay empty, so the
             // markup shows no title for them.

@@ -32,28 +32,15 @@ public class GameHistoryPage : BaseGameHistoryPage
         __builder.AddAttribute(3, "class", "flex justify-center items-center");
         // The menu icon and title render only when a current menu item exists. Otherwise the
         // centred header row stays empty.
-        if ((object)base.CurrentMenu != null)
+        if (CurrentMenu != null)
         {
             __builder.OpenComponent<CircleIcon>(4);
-            Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder3 = __builder;
-            int sequence = 5;
-            string attributeName = "Icon";
-            global::Tjt.AspNetCore.WebAssembly.Theming.Navigation.ApplicationMenuItem currentMenu = base.CurrentMenu;
-            string value;
-            if ((object)currentMenu == null)
-            {
-                value = null;
-            }
-            else
-            {
-                value = currentMenu.Icon.AsT0;
-            }
-            __builder3.AddAttribute(sequence, attributeName, (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(value));
-            __builder.AddAttribute(6, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<GamingIconSize>(GamingIconSize.XL));
+            __builder.AddAttribute(5, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(CurrentMenu?.Icon.AsT0));
+            __builder.AddAttribute(6, "Size", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<GamingIconSize>(GamingIconSize.XL));
             __builder.CloseComponent();
             __builder.OpenElement(7, "h4");
             __builder.AddAttribute(8, "class", "text-center my-6");
-            __builder.AddContent(9, base.CurrentMenu?.DisplayName);
+            __builder.AddContent(9, CurrentMenu?.DisplayName);
             __builder.CloseElement();
         }
         __builder.CloseElement();
@@ -62,23 +49,22 @@ public class GameHistoryPage : BaseGameHistoryPage
         __builder.CloseComponent();
         __builder.AddMarkupContent(12, "\r\n\r\n    ");
         __builder.OpenComponent<LoadingIndicator>(13);
-        __builder.AddAttribute(14, "FadeIn", (object)true);
+        __builder.AddAttribute(14, "FadeIn", true);
         // Initializing is true only while History has not been assigned. IsLoading drives
         // visibility separately, so a page change can show the indicator over an already loaded
         // list.
-        __builder.AddAttribute(15, "Initializing", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((object)History == null));
-        __builder.AddAttribute(16, "Class", (object)"min-h-half h-full space-y-6");
-        __builder.AddAttribute(17, "Visible", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(((BaseGameHistoryPage)this).IsLoading.Value));
+        __builder.AddAttribute(15, "Initializing", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(History == null));
+        __builder.AddAttribute(16, "Class", "min-h-half h-full space-y-6");
+        __builder.AddAttribute(17, "Visible", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(IsLoading.Value));
         __builder.AddAttribute(18, "ChildContent", (RenderFragment)(__builder2 =>
         {
-            int num = 1;
             // An empty list adds the "NoActivity" notice, but the empty grid and the pager below
             // are still rendered.
             if (History.List.Count == 0)
             {
                 __builder2.OpenElement(19, "div");
                 __builder2.AddAttribute(20, "class", "grid gap-4 my-2 px-4 py-2 rounded-md grid-cols-2 bg-white/10");
-                __builder2.AddContent(21, (string)base.L["NoActivity"]);
+                __builder2.AddContent(21, (string)L["NoActivity"]);
                 __builder2.CloseElement();
             }
             __builder2.OpenElement(22, "div");
@@ -98,34 +84,34 @@ public class GameHistoryPage : BaseGameHistoryPage
                 if (item.GameType == GameGroup.Sport)
                 {
                     __builder2.OpenComponent<Icon>(28);
-                    __builder2.AddAttribute(29, "Path", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GamblingIcons.Sports));
-                    __builder2.AddAttribute(30, "Color", (object)"primary");
-                    __builder2.AddAttribute(31, "ViewBox", (object)"0 0 37 36");
-                    __builder2.AddAttribute(32, "width", (object)"48");
-                    __builder2.AddAttribute(33, "height", (object)"48");
-                    __builder2.AddAttribute(34, "Size", (object)"xl");
+                    __builder2.AddAttribute(29, "Path", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GamblingIcons.Sports));
+                    __builder2.AddAttribute(30, "Color", "primary");
+                    __builder2.AddAttribute(31, "ViewBox", "0 0 37 36");
+                    __builder2.AddAttribute(32, "width", "48");
+                    __builder2.AddAttribute(33, "height", "48");
+                    __builder2.AddAttribute(34, "Size", "xl");
                     __builder2.CloseComponent();
                 }
                 else if (item.GameType == GameGroup.Casino)
                 {
                     __builder2.OpenComponent<Icon>(35);
-                    __builder2.AddAttribute(36, "Path", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GamblingIcons.Casino));
-                    __builder2.AddAttribute(37, "Color", (object)"primary");
-                    __builder2.AddAttribute(38, "ViewBox", (object)"0 0 37 36");
-                    __builder2.AddAttribute(39, "width", (object)"48");
-                    __builder2.AddAttribute(40, "height", (object)"48");
-                    __builder2.AddAttribute(41, "Size", (object)"xl");
+                    __builder2.AddAttribute(36, "Path", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GamblingIcons.Casino));
+                    __builder2.AddAttribute(37, "Color", "primary");
+                    __builder2.AddAttribute(38, "ViewBox", "0 0 37 36");
+                    __builder2.AddAttribute(39, "width", "48");
+                    __builder2.AddAttribute(40, "height", "48");
+                    __builder2.AddAttribute(41, "Size", "xl");
                     __builder2.CloseComponent();
                 }
                 else
                 {
                     __builder2.OpenComponent<Icon>(42);
-                    __builder2.AddAttribute(43, "Path", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GamblingIcons.LiveCasino));
-                    __builder2.AddAttribute(44, "Color", (object)"primary");
-                    __builder2.AddAttribute(45, "ViewBox", (object)"0 0 37 36");
-                    __builder2.AddAttribute(46, "width", (object)"48");
-                    __builder2.AddAttribute(47, "height", (object)"48");
-                    __builder2.AddAttribute(48, "Size", (object)"xl");
+                    __builder2.AddAttribute(43, "Path", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GamblingIcons.LiveCasino));
+                    __builder2.AddAttribute(44, "Color", "primary");
+                    __builder2.AddAttribute(45, "ViewBox", "0 0 37 36");
+                    __builder2.AddAttribute(46, "width", "48");
+                    __builder2.AddAttribute(47, "height", "48");
+                    __builder2.AddAttribute(48, "Size", "xl");
                     __builder2.CloseComponent();
                 }
                 __builder2.CloseElement();
@@ -140,52 +126,23 @@ public class GameHistoryPage : BaseGameHistoryPage
                 __builder2.AddMarkupContent(56, "\r\n                        ");
                 __builder2.OpenElement(57, "span");
                 __builder2.AddAttribute(58, "class", "text-xs text-white/40");
-                Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder3 = __builder2;
-                int sequence = 59;
                 // The creation time is formatted as stored, with no time zone conversion here, as
                 // day.month.year and 24-hour time.
-                global::System.DateTime creationTime = item.CreationTime;
-                __builder3.AddContent(sequence, creationTime.ToString("dd.MM.yyyy HH:mm"));
+                __builder2.AddContent(59, item.CreationTime.ToString("dd.MM.yyyy HH:mm"));
                 __builder2.CloseElement();
                 __builder2.AddMarkupContent(60, "\r\n                        ");
                 __builder2.OpenElement(61, "div");
                 __builder2.AddAttribute(62, "class", "flex items-center gap-4");
                 __builder2.OpenElement(63, "i");
-                Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder4 = __builder2;
-                BetStatus status = item.Status;
-                bool flag;
                 // Paid, CashOut, Won and Win all count as a winning outcome. Lost and Loss count
                 // as losing, and any other status is shown as pending. The stake colour below
                 // repeats this grouping, so both places must change together.
-                if (status == BetStatus.Paid || status == BetStatus.CashOut || status == BetStatus.Won || status == BetStatus.Win)
-                {
-                    flag = true;
-                }
-                else
-                {
-                    flag = false;
-                }
-                string value;
-                BetStatus status2;
-                bool flag2;
-                if (flag)
-                {
-                    value = "text-success fa-circle-check";
-                }
-                else
-                {
-                    status2 = item.Status;
-                    if (status2 == BetStatus.Lost || status2 == BetStatus.Loss)
-                    {
-                        flag2 = true;
-                    }
-                    else
-                    {
-                        flag2 = false;
-                    }
-                    value = (flag2 ? "text-error fa-circle-xmark" : "text-primary fa-circle-pause");
-                }
-                __builder4.AddAttribute(64, "class", "fa-solid text-xl " + value);
+                __builder2.AddAttribute(64, "class", "fa-solid text-xl " + (
+                    item.Status is BetStatus.Paid or BetStatus.CashOut or BetStatus.Won or BetStatus.Win
+                        ? "text-success fa-circle-check"
+                        : item.Status is BetStatus.Lost or BetStatus.Loss
+                            ? "text-error fa-circle-xmark"
+                            : "text-primary fa-circle-pause"));
                 __builder2.CloseElement();
                 if (item.GameType == GameGroup.Sport)
                 {
@@ -223,30 +180,17 @@ public class GameHistoryPage : BaseGameHistoryPage
                 __builder2.AddAttribute(80, "class", "text-right");
                 // The shown payout is real money plus bonus money. For example, 12.50 real and
                 // 2.50 bonus shows 15.00 with the gift icon.
-                __builder2.AddContent(81, (string)Tjt.Models.Currency.Create(base.CurrencySign, item.RealMoneyPayoutValue + item.BonusMoneyPayoutValue));
+                __builder2.AddContent(81, (string)Tjt.Models.Currency.Create(CurrencySign, item.RealMoneyPayoutValue + item.BonusMoneyPayoutValue));
                 __builder2.CloseElement();
                 __builder2.CloseElement();
-                decimal? odd = item.Odd;
                 // Odds appear only for sport bets that have a value above 1. A missing value, 1.00
                 // or a non-sport entry all show "-". For example, 2.5 is shown as "2.50", using
                 // the current culture's separators.
-                if (odd.GetValueOrDefault() > num && odd.HasValue && item.GameType == GameGroup.Sport)
+                if (item.Odd > 1 && item.GameType == GameGroup.Sport)
                 {
                     __builder2.OpenElement(82, "span");
                     __builder2.AddAttribute(83, "class", "text-right");
-                    Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder5 = __builder2;
-                    int sequence2 = 84;
-                    odd = item.Odd;
-                    string content;
-                    if (!odd.HasValue)
-                    {
-                        content = null;
-                    }
-                    else
-                    {
-                        content = odd.GetValueOrDefault().ToString("N2");
-                    }
-                    __builder5.AddContent(sequence2, content);
+                    __builder2.AddContent(84, item.Odd?.ToString("N2"));
                     __builder2.CloseElement();
                 }
                 else
@@ -254,39 +198,17 @@ public class GameHistoryPage : BaseGameHistoryPage
                     __builder2.AddMarkupContent(85, "<span class=\"text-right\">-</span>");
                 }
                 __builder2.OpenElement(86, "span");
-                __builder4 = __builder2;
-                status = item.Status;
-                if (status == BetStatus.Paid || status == BetStatus.CashOut || status == BetStatus.Won || status == BetStatus.Win)
-                {
-                    flag = true;
-                }
-                else
-                {
-                    flag = false;
-                }
-                if (flag)
-                {
-                    value = "text-success";
-                }
-                else
-                {
-                    status2 = item.Status;
-                    if (status2 == BetStatus.Lost || status2 == BetStatus.Loss)
-                    {
-                        flag2 = true;
-                    }
-                    else
-                    {
-                        flag2 = false;
-                    }
-                    value = (flag2 ? "text-error" : "");
-                }
                 // The stake is green for a winning outcome and red for a losing one. Pending
                 // statuses add no colour class, so the stake keeps the default text colour.
-                __builder4.AddAttribute(87, "class", "text-right font-bold " + value);
+                __builder2.AddAttribute(87, "class", "text-right font-bold " + (
+                    item.Status is BetStatus.Paid or BetStatus.CashOut or BetStatus.Won or BetStatus.Win
+                        ? "text-success"
+                        : item.Status is BetStatus.Lost or BetStatus.Loss
+                            ? "text-error"
+                            : ""));
                 // The stake shown is the real money bet plus the bonus money bet. For example, 10
                 // real and 0 bonus shows 10.
-                __builder2.AddContent(88, (string)Tjt.Models.Currency.Create(base.CurrencySign, item.RealMoneyBetValue + item.BonusMoneyBetValue));
+                __builder2.AddContent(88, (string)Tjt.Models.Currency.Create(CurrencySign, item.RealMoneyBetValue + item.BonusMoneyBetValue));
                 __builder2.CloseElement();
                 __builder2.CloseElement();
                 __builder2.CloseElement();
@@ -296,10 +218,10 @@ public class GameHistoryPage : BaseGameHistoryPage
             __builder2.OpenElement(90, "div");
             __builder2.AddAttribute(91, "class", "mt-2");
             __builder2.OpenComponent<HtmlPager>(92);
-            __builder2.AddAttribute(93, "Pager", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Peldevio.Gambling.Dtos.GridPagerDto>(History.Pager));
+            __builder2.AddAttribute(93, "Pager", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Peldevio.Gambling.Dtos.GridPagerDto>(History.Pager));
             // The callback is created with this page as its receiver, so Blazor re-renders the
             // page once OnPageChanged's task completes.
-            __builder2.AddAttribute(94, "OnPageChanged", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<int>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>((object)this, new Func<int, System.Threading.Tasks.Task>(this.OnPageChanged))));
+            __builder2.AddAttribute(94, "OnPageChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<int>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>(this, OnPageChanged)));
             __builder2.CloseComponent();
             __builder2.CloseElement();
         }));

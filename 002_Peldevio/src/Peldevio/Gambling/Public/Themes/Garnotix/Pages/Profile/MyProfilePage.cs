@@ -44,10 +44,10 @@ public class MyProfilePage : BaseAccountPage
         __builder.CloseComponent();
         __builder.AddMarkupContent(3, "\r\n\r\n    ");
         __builder.OpenComponent<LoadingIndicator>(4);
-        __builder.AddAttribute(5, "FadeIn", (object)true);
+        __builder.AddAttribute(5, "FadeIn", true);
         // The children are shown once IsLoading.Value turns false. Until then, the indicator
         // covers the whole page.
-        __builder.AddAttribute(6, "Initializing", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(IsLoading.Value));
+        __builder.AddAttribute(6, "Initializing", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(IsLoading.Value));
         __builder.AddAttribute(7, "ChildContent", (RenderFragment)(__builder2 =>
         {
             __builder2.OpenElement(8, "div");
@@ -55,8 +55,8 @@ public class MyProfilePage : BaseAccountPage
             __builder2.OpenComponent<CircleIcon>(10);
             // If CurrentMenu is null the icon is null. If Icon holds the other OneOf case, AsT0
             // throws rather than returning null.
-            __builder2.AddAttribute(11, "Icon", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(CurrentMenu?.Icon.AsT0!));
-            __builder2.AddAttribute(12, "Size", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Gambling.Icons.GamingIconSize>(Gambling.Icons.GamingIconSize.W10xH10));
+            __builder2.AddAttribute(11, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(CurrentMenu?.Icon.AsT0!));
+            __builder2.AddAttribute(12, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Gambling.Icons.GamingIconSize>(Gambling.Icons.GamingIconSize.W10xH10));
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(13, "\r\n\r\n            ");
             __builder2.OpenElement(14, "h4");
@@ -95,7 +95,7 @@ public class MyProfilePage : BaseAccountPage
                                if (context >= 12)
                                {
                                    __builder3.OpenElement(33, "span");
-                                   __builder3.AddContent(34, (object)(context / 12));
+                                   __builder3.AddContent(34, context / 12);
                                    __builder3.AddContent(35, " ");
                                    __builder3.AddContent(36, L["Year"]);
                                    __builder3.AddContent(37, " ");
@@ -105,7 +105,7 @@ public class MyProfilePage : BaseAccountPage
                                else
                                {
                                    __builder3.OpenElement(39, "span");
-                                   __builder3.AddContent(40, (object)context);
+                                   __builder3.AddContent(40, context);
                                    __builder3.AddContent(41, " ");
                                    __builder3.AddContent(42, L["Month"]);
                                    __builder3.AddContent(43, " ");
@@ -121,7 +121,7 @@ public class MyProfilePage : BaseAccountPage
                 if (context.context.Value >= 12)
                 {
                     __builder3.OpenElement(47, "span");
-                    __builder3.AddContent(48, (object)(context.context.Value / 12));
+                    __builder3.AddContent(48, context.context.Value / 12);
                     __builder3.AddContent(49, " ");
                     __builder3.AddContent(50, L["Year"]);
                     __builder3.AddContent(51, " ");
@@ -131,7 +131,7 @@ public class MyProfilePage : BaseAccountPage
                 else
                 {
                     __builder3.OpenElement(53, "span");
-                    __builder3.AddContent(54, (object)context.context.Value);
+                    __builder3.AddContent(54, context.context.Value);
                     __builder3.AddContent(55, " ");
                     __builder3.AddContent(56, L["Month"]);
                     __builder3.AddContent(57, " ");
@@ -144,11 +144,11 @@ public class MyProfilePage : BaseAccountPage
             __builder2.OpenComponent<Button>(60);
             // The button shows as busy whenever the command cannot execute, including while a save
             // is running. This keeps a second click from starting an overlapping save.
-            __builder2.AddAttribute(61, "IsBusy", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(ExclusionCommand.IsDisabled()));
+            __builder2.AddAttribute(61, "IsBusy", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(ExclusionCommand.IsDisabled()));
             // The save goes through ExclusionCommand and not through a form submit. The exclusion
             // picker sits outside any EditForm, so form validation does not run for it.
-            __builder2.AddAttribute(62, "OnClick", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, () => ExclusionCommand.ExecuteAsync())));
-            __builder2.AddAttribute(63, "Class", (object)"btn btn-primary grid justify-center w-full lg:w-48 lg:mt-7");
+            __builder2.AddAttribute(62, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, () => ExclusionCommand.ExecuteAsync())));
+            __builder2.AddAttribute(63, "Class", "btn btn-primary grid justify-center w-full lg:w-48 lg:mt-7");
             __builder2.AddAttribute(64, "ChildContent", (RenderFragment)(__builder3 =>
             {
                 __builder3.AddContent(65, L["Save"]);
@@ -158,8 +158,8 @@ public class MyProfilePage : BaseAccountPage
             __builder2.AddMarkupContent(66, "\r\n\r\n        <hr>\r\n\r\n        ");
             __builder2.OpenElement(67, "section");
             __builder2.OpenComponent<Microsoft.AspNetCore.Components.Forms.EditForm>(68);
-            __builder2.AddAttribute(69, "class", (object)"flex flex-col lg:flex-wrap lg:flex-row gap-x-6 gap-y-6");
-            __builder2.AddAttribute(70, "Model", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<object>(ProfileInput));
+            __builder2.AddAttribute(69, "class", "flex flex-col lg:flex-wrap lg:flex-row gap-x-6 gap-y-6");
+            __builder2.AddAttribute(70, "Model", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<object>(ProfileInput));
             __builder2.AddAttribute(71, "ChildContent", (RenderFragment<Microsoft.AspNetCore.Components.Forms.EditContext>)(form => __builder3 =>
             {
                 __builder3.OpenComponent<FluentValidationValidator>(72);
@@ -253,13 +253,13 @@ public class MyProfilePage : BaseAccountPage
                     __builder3.OpenElement(121, "div");
                     __builder3.AddAttribute(122, "class", "relative");
                     __builder3.OpenComponent<InputText>(123);
-                    __builder3.AddAttribute(124, "class", (object)"form-input w-full");
-                    __builder3.AddAttribute(125, "type", (object)"tel");
-                    __builder3.AddAttribute(126, "Value", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(ProfileInput.PhoneNumber));
+                    __builder3.AddAttribute(124, "class", "form-input w-full");
+                    __builder3.AddAttribute(125, "type", "tel");
+                    __builder3.AddAttribute(126, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(ProfileInput.PhoneNumber));
                     // Each keystroke updates PhoneNumber only when the input commits its value.
                     // InputText commits on change, not on every key press.
-                    __builder3.AddAttribute(127, "ValueChanged", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<string>>(EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => ProfileInput.PhoneNumber = __value, ProfileInput.PhoneNumber))));
-                    __builder3.AddAttribute(128, "ValueExpression", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<Func<string>>>(() => ProfileInput.PhoneNumber));
+                    __builder3.AddAttribute(127, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<string>>(EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => ProfileInput.PhoneNumber = __value, ProfileInput.PhoneNumber))));
+                    __builder3.AddAttribute(128, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<Func<string>>>(() => ProfileInput.PhoneNumber));
                     __builder3.CloseComponent();
                     __builder3.AddMarkupContent(129, "\r\n                            ");
                     __Blazor.Peldevio.Gambling.Public.Themes.Garnotix.Pages.Profile.MyProfilePage.TypeInference.CreateValidationMessage_4(__builder3, 130, 131, () => ProfileInput.PhoneNumber);
@@ -269,9 +269,9 @@ public class MyProfilePage : BaseAccountPage
                 // The button sits outside the phone block, so it shows even after the phone is
                 // confirmed. What it does then depends on CheckPhoneCommand.
                 __builder3.OpenComponent<Button>(132);
-                __builder3.AddAttribute(133, "IsBusy", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(CheckPhoneCommand.IsDisabled()));
-                __builder3.AddAttribute(134, "OnClick", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, () => CheckPhoneCommand.ExecuteAsync())));
-                __builder3.AddAttribute(135, "Class", (object)"btn btn-primary grid justify-center w-full lg:w-48");
+                __builder3.AddAttribute(133, "IsBusy", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(CheckPhoneCommand.IsDisabled()));
+                __builder3.AddAttribute(134, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, () => CheckPhoneCommand.ExecuteAsync())));
+                __builder3.AddAttribute(135, "Class", "btn btn-primary grid justify-center w-full lg:w-48");
                 __builder3.AddAttribute(136, "ChildContent", (RenderFragment)(__builder4 =>
                 {
                     // The label follows PhoneNumberConfirmed. Before confirmation the button asks
@@ -289,8 +289,8 @@ public class MyProfilePage : BaseAccountPage
             // button is disabled too, so the form never submits and ProfileInput is not changed
             // from here.
             __builder2.OpenComponent<Microsoft.AspNetCore.Components.Forms.EditForm>(140);
-            __builder2.AddAttribute(141, "class", (object)"flex flex-col mx-auto justify-center gap-y-4 gap-x-6 p-6");
-            __builder2.AddAttribute(142, "Model", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<object>(ProfileInput));
+            __builder2.AddAttribute(141, "class", "flex flex-col mx-auto justify-center gap-y-4 gap-x-6 p-6");
+            __builder2.AddAttribute(142, "Model", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<object>(ProfileInput));
             __builder2.AddAttribute(143, "ChildContent", (RenderFragment<Microsoft.AspNetCore.Components.Forms.EditContext>)(form => __builder3 =>
             {
                 // This validator is not captured. It exists so that the ValidationMessage entries
