@@ -19,7 +19,6 @@
     global using Tjt.AspNetCore.WebAssembly.Theming;
     global using System.Reactive.Linq;
     global using Tjt.AspNetCore.WebAssembly.Theming.Components;
-    global using Microsoft.AspNetCore.Components.Web.Virtualization;
     global using Tjt.AspNetCore.WebAssembly.States;
     global using Tjt.AspNetCore.Components.WebAssembly;
     global using Tjt.AspNetCore.WebAssembly.Theming.Routing;

@@ -129,11 +129,11 @@ namespace Peldevio.Gambling.Public.Themes.Garnotix.Pages
             // casino/{ServerId} path; the fun flag does not change the target.
             if (game.Type == GameDisplayType.Live)
             {
-                await NavigateTo($"live-casino");
+                await NavigateTo("live-casino");
             }
             else
             {
-                await NavigateTo($"casino".AppendPathSegment(game.ServerId));
+                await NavigateTo("casino".AppendPathSegment(game.ServerId));
             }
 
 
